@@ -1,0 +1,18 @@
+using Net.UnityCoder.Examples;
+using UnityEngine;
+using App42Examples.GameScene;
+using UnityEngine.Advertisements;
+using UnityEngine.UI;
+
+public class PanelMoreSoonScript : MonoBehaviour
+{
+
+    public Text Title, Subtitle;
+
+    void Start()
+    {
+		Title.text=GameRoot.Instance.TLN.getTextFor(24);
+		Subtitle.text=GameRoot.Instance.TLN.getTextFor(25);
+    }
+
+}

@@ -1,0 +1,13 @@
+namespace SimpleJSON
+{
+	public static class JSON
+	{
+		/// <summary>
+		/// Thin entry point that forwards straight to JSONNode.Parse.
+		/// </summary>
+		public static JSONNode Parse (string aJSON)
+		{
+			return JSONNode.Parse (aJSON);
+		}
+	}
+} //end of namespace

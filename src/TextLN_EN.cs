@@ -1,0 +1,321 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Each language subclass maps the same index to the same meaning, so strings must be added at the
+/// same position in every table.
+/// </summary>
+public abstract class TextLN {
+	
+	
+	protected TextLN()
+	{
+	}
+	
+	public abstract string getText(int index);
+	
+	
+}
+public class TextLN_US : TextLN
+{
+	
+	/// <summary>
+	/// Index is the key used by getTextFor, e.g. 32 is Unlock, 33 Play as, 55 times, 56 time;
+	/// inserting an entry shifts every later key.
+	/// </summary>
+	private readonly String[] Tx = {
+		"Name",
+		"Loading",
+		"Guest",
+		"Sign Up",
+		"Log In",
+		"New Player",
+		"Email",
+		"Password",
+		"Log Out",
+		"Edit account",
+		"New Password",
+		"Old Password",
+		"Male",
+		"Female",
+		"leave blank if you don't want to change it", 
+		"Cancel", 
+		"Update", 
+		"Mail only used for login",
+		"Sign in", 
+		"don't have an account ?", 
+		"Welcome back",
+		"Best Score", 
+		"World Rank",
+		"Friends Rank", 
+		"More levels", 
+		"Coming soon", 
+		"Hi, I'm Nilo", 
+		"I left my job to make games as a living.\r\nIf you enjoy the game, you can: leave a review, follow me on twitter, tell your friends about it.\r\nIt would mean the world to me.\r\n Thanks.", 
+		"Rate the game", 
+		"Follow me on twitter", 
+		"Want to support me ?", 
+		"watch an ad, it's not as good as a coffee but it help =)", 
+		"Unlock", 
+		"Play as", 
+		"Score over 50 000 at LVL0", 
+		"Your best", 
+		"Play 100 times to unlock", 
+		"You played", 
+		"Have at least 3 friends", 
+		"You have", 
+		"friends", 
+		"play with",
+		"Beat my top score if you can",
+		"I am unbeatable at this game",
+		"th",
+		"offline",
+		"with",
+		"at lvl",
+		"Create new account",
+		"Already have an account ?",
+		"Add friend",
+		"By sharing a link",
+		"with his name",
+		"Done", 
+		"Or",
+		"times", 
+		"time", 
+		"friend", 
+		"st", 
+		"nd", 
+		"rd" , 
+		"Back to the wild" , 
+		"Start (1   )" , 
+		"This name is already registered" , 
+		"Name must be at least 4 characters" , 
+		"Password must be at least 6 characters" , 
+		"Invalid name" , 
+		"Wrong name or password" , 
+		"Calibrate the view: " , 
+		"Start: " , 
+		"No" , 
+		"left" , 
+		"Wait" , 
+		"points",
+		"Welcome",
+		"Are you new here ?",
+		"No",
+		"Yes",
+		"Oh",
+		"What's your name ?",
+		"Back",
+		"Next",
+		"Verify password",
+		"Choose password",
+		"let me see",
+		"oh wait! I'm new here",
+	};
+	
+	public override String getText(int index)
+	{
+		// Out-of-range or negative indexes give an empty string rather than throwing.
+		if ((index >= 0) && (index < Tx.Length)) return Tx[index];
+		return String.Empty;
+	}
+	
+}
+
+public class TextLN_FR : TextLN
+{
+	private readonly String[] Tx = {
+		"Nom",
+		"Chargement",
+		"Invité",
+		"Créer un compte",
+		"Connexion",
+		"Nouveau Joueur",
+		"Email",
+		"Mot de passe",
+		"Déconnexion",
+		"Modifier le compte",
+		"Nouveau mot de passe",
+		"Ancien mot de passe",
+		"Homme",
+		"Femme",
+		"<\r\nlaissez vide pour ne pas le changer\r\n<", 
+		"Annuler", 
+		"Mettre a jour", 
+		"Email utilisé que pour s’identifier",
+		"Se connecter", 
+		"Pas de compte ?", 
+		"Bienvenue",
+		"Meilleur Score", 
+		"Rang Mondial",
+		"Rang Amis", 
+		"Nouveaux niveaux", 
+		"très bientôt", 
+		"Salut, je suis Nilo", 
+		"J'ai quitté mon job pour développer des jeux.\r\nSi vous aimez ce jeu, vous pouvez: noter le jeu, me suivre sur twitter, en parler à vos amis.\r\nCela me ferait vraiment plaisir !\r\nMerci.", 
+		"Noter le jeu", 
+		"Suivez moi sur twitter", 
+		"Vous voulez m'aider ?", 
+		"Regardez une pub, ca ne vaut pas un cafe mais ca aide =)", 
+		"Débloquer", 
+		"Jouer avec", 
+		"Fait plus de 50 000 au lvl0", 
+		"ton record", 
+		"Joue 100 parties pour le débloquer", 
+		"Tu as joué", 
+		"Il te faut 3 amis ou plus", 
+		"Tu as", 
+		"amis", 
+		"Joue avec",
+		"Bats mon record si tu peux",
+		"Je suis imbatable à ce jeu",
+		"ème",
+		"hors ligne",
+		"avec",
+		"au lvl",
+		"Créer un compte",
+		"Déjà un compte ?",
+		"Ajouter un ami",
+		"En Partageant un lien",
+		"Avec son nom",
+		"Retour",
+		"Ou",
+		"parties", 
+		"partie", 
+		"ami", 
+		"er", 
+		"ème", 
+		"ème" , 
+		"Retour au farwest" , 
+		"Start (1   )" , 
+		"Ce nom est déjà pris" , 
+		"Le nom doit faire au moins 4 caractères" , 
+		"Le mot de passe doit faire au moins 6 caractères" , 
+		"Nom invalide" , 
+		"Mauvais nom ou mot de passe" , 
+		"Calibrer la vue: " , 
+		"Démarrer: " , 
+		"0 " , 
+		"en stock" , 
+		"Attends" , 
+		"points",
+		"Bienvenue",
+		"Tu es nouveau ici ?",
+		"Non",
+		"Oui",
+		"hum",
+		"Quel est ton nom ?",
+		"Retour",
+		"Suivant",
+		"ton mot de passe ?",
+		"Choisi un mot de passe",
+		"voyons voir",
+		"ha non! je suis nouveau ici",
+	};
+	
+	public override String getText(int index)
+	{
+		if ((index >= 0) && (index < Tx.Length)) return Tx[index];
+		return String.Empty;
+	}
+	
+}
+public class TextLN_CN : TextLN
+{
+	private readonly String[] Tx = {
+		"昵称",
+		"请等待",
+		"Guest", 
+		"创建用户",
+		"登陆",
+		"新用户", 
+		"电子邮箱",
+		"密码", 
+		"退出", 
+		"用户设置",
+		"新密码",
+		"旧密码",
+		"男", 
+		"女", 
+		"如果不想修改密码，请留空", 
+		"返回", 
+		"重置", 
+		"邮箱地址仅被使用于用户登陆",
+		"登陆", 
+		"还没有账户 ?", 
+		"欢迎回来", 
+		"最佳成绩", 
+		"全球名次", 
+		"好友排名", 
+		"更多地图", 
+		"很快会更新", 
+		"你好, 我是 Nilo", 
+		"我为了制作游戏而辞职.\r\n如果你喜欢这款游戏，你可以: 为此游戏评分, 关注我的 twitter, 推荐给你的朋友.\r\n 这将给予我极大的鼓舞.\r\n 谢谢.", 
+		"为游戏评分", 
+		"关注我的 twitter", 
+		"想给予我帮助 ?", 
+		"看一个广告，也是支持我的工作 =)", 
+		"解锁", 
+		"使用", 
+		"在 LVL0 需要达到 50 000 分以上", 
+		"最佳成绩", 
+		"游戏 100 次可解锁", 
+		"你玩过", 
+		"需最少有3个好友", 
+		"你有", 
+		"好友", 
+		"玩和",
+		"敢不敢来挑战我的最佳成绩 ?",
+		"这个游戏里，我是无敌的",
+		"名",
+		"离线",
+		"与",
+		"在 lvl",
+		"创建新用户",
+		"已经有一个 ?",
+		"添加好友",
+		"共享通过",
+		"通过他的昵称添加",
+		"完成",
+		"或者",
+		"次", 
+		"次", 
+		"好友", 
+		"名",
+		"名",
+		"名" , 
+		"返回西部" , 
+		"开始 (1   )" , 
+		"该昵称已被使用" , 
+		"名字最少需使用四个字" , 
+		"密码设定最少为6位数" , 
+		"昵称有误" , 
+		"密码与昵称不符" , 
+		"触摸此处矫正视点: " , 
+		"触摸此处开始游戏: " , 
+		"没有" , 
+		"" , 
+		"等候" , 
+		"分",
+		"欢迎",
+		"你是新人 ?",
+		"不是",
+		"是的",
+		"啊哈",
+		"你叫什么名字 ?",
+		"返回",
+		"下一步",
+		"输入密码",
+		"设定密码",
+		"我看一下，稍等",
+		"啊，等一下！我是这里的新人",
+	};
+	
+	public override String getText(int index)
+	{
+		if ((index >= 0) && (index < Tx.Length)) return Tx[index];
+		return String.Empty;
+	}
+	
+}

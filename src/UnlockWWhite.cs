@@ -1,0 +1,44 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+
+public class UnlockWWhite : MonoBehaviour
+{
+    public Text tTitle;
+    public Text tSubA;
+    public Text tSubB;
+
+    public Button BtnUse;
+    public Button BtnAdd;
+
+    // Use this for initialization
+    void Start()
+    {
+        // A missing key reads as 0, which keeps the character locked.
+        int frndcount = PlayerPrefs.GetInt("frndcount");
+        // Three or more friends unlock; otherwise the add-friend button replaces the use button.
+        if (frndcount >= 3)
+        {
+            tTitle.text = "W.White";
+            tSubA.text = Singleton<GameRoot>.Instance.TLN.getTextFor(33) + " W.White";
+            tSubB.text = string.Empty;
+            BtnUse.gameObject.SetActive(true);
+            BtnAdd.gameObject.SetActive(false);
+        }
+        else
+        {
+            tTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(32) + " W.White";
+            tSubA.text = Singleton<GameRoot>.Instance.TLN.getTextFor(38);
+            // More than one friend takes the plural word at 40 and zero or one the singular at 57,
+            // e.g. You have 2 friends.
+            if (frndcount > 1)
+                tSubB.text = "(" + Singleton<GameRoot>.Instance.TLN.getTextFor(39) + " " + frndcount + " " + Singleton<GameRoot>.Instance.TLN.getTextFor(40) + ")";
+            else
+                tSubB.text = "(" + Singleton<GameRoot>.Instance.TLN.getTextFor(39) + " " + frndcount + " " + Singleton<GameRoot>.Instance.TLN.getTextFor(57) + ")";
+            BtnUse.gameObject.SetActive(false);
+            BtnAdd.gameObject.SetActive(true);
+        }
+
+    }
+}
