@@ -63,8 +63,8 @@ public class GemTimer : MonoBehaviour {
 	public void CameBackInApp() {
 		string tmp1 = PlayerPrefs.GetString ("GIdleLastGem");
 		string tmp2 = PlayerPrefs.GetString ("GIdleLeft");
-        // The count is read from "GNbGem", not from the "GIdleNBGem" value saved by LeavingApp.
-        int tmp3 = PlayerPrefs.GetInt("GNbGem");
+        // The count is the one LeavingApp saved under "GIdleNBGem".
+        int tmp3 = PlayerPrefs.GetInt("GIdleNBGem");
 		// A reload happens only after a complete earlier sync and with both saved strings present.
 		// LeavingApp stores an empty string when the timer was not ready.
 		if (lastDataUpdated && curDataUpdated && tmp1 != null && tmp1 != string.Empty && tmp2 != null && tmp2 != string.Empty) {

@@ -276,7 +276,7 @@ public class TapScreen : MonoBehaviour {
 				}
                 else if (hit.transform.gameObject.tag == "GoldNugget")
                 {
-                    Singleton<GameRoot>.Instance.score += 100 * Combo_Mult;
+                    Singleton<GameRoot>.Instance.score += scorepointstohit;
                     GameObject nGo = Instantiate(Resources.Load("hitInfo3d")) as GameObject;
                     float ndist = hit.distance - 5.0f;
                     if (ndist < 1.0f)

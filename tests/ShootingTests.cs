@@ -1,0 +1,64 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ShootingTests : GameTest
+{
+    private TapScreen Enter(string scene)
+    {
+        PlayerPrefs.SetInt("CompletedTutorial", 1);
+        Host.Load("Menu");
+        Host.Load(scene);
+        GameObject.Find("Canvas").GetComponent<InGameMenu>().ClickPlay();
+        Host.Frame();
+        return GameObject.Find("GEnv").GetComponent<TapScreen>();
+    }
+
+    private static Text Combo => GameObject.Find("Canvas").transform.Find("txtCombo(Clone)").GetComponent<Text>();
+
+    [Fact]
+    public void ShotsScoreByWhatTheyHitWithHeadShotsAndComboAndAMissResetsTheCombo()
+    {
+        GameObject late = null;
+        Levels.Register<StaticGyroCamera>("range", level =>
+        {
+            level.TimeInSec = 300;
+            Levels.Target("side", new Vector3(0.4f, 2, 20));
+            Levels.Target("centre", new Vector3(0, 2, 30));
+            Levels.Target("nugget", new Vector3(0, 2, 40), "GoldNugget");
+            late = Levels.Target("late", new Vector3(0.4f, 2, 20));
+            late.SetActive(false);
+        });
+        Enter("range");
+
+        Click();
+        Assert.Equal(10, Root.score);
+        Click();
+        Assert.Equal(10 + 30 * 2, Root.score);
+        Assert.Equal("x2", Combo.text);
+        Click();
+        Assert.Equal(70 + 1000, Root.score);
+        Assert.Equal("1070", GameObject.Find("txtScore").GetComponent<Text>().text);
+
+        Click();
+        late.SetActive(true);
+        Click();
+        Assert.Equal(1080, Root.score);
+        Assert.Null(GameObject.Find("side"));
+    }
+
+    [Fact]
+    public void AGoldNuggetScoresThePointsItsPopUpShowsWhateverTheCombo()
+    {
+        Levels.Register<StaticGyroCamera>("range", level =>
+        {
+            level.TimeInSec = 300;
+            Levels.Target("side", new Vector3(0.4f, 2, 20));
+            Levels.Target("nugget", new Vector3(0, 2, 40), "GoldNugget");
+        });
+        Enter("range");
+        Click();
+        Click();
+        Assert.Equal(10 + 1000, Root.score);
+    }
+}
