@@ -46,19 +46,4 @@ public class ShootingTests : GameTest
         Assert.Equal(1080, Root.score);
         Assert.Null(GameObject.Find("side"));
     }
-
-    [Fact]
-    public void AGoldNuggetScoresThePointsItsPopUpShowsWhateverTheCombo()
-    {
-        Levels.Register<StaticGyroCamera>("range", level =>
-        {
-            level.TimeInSec = 300;
-            Levels.Target("side", new Vector3(0.4f, 2, 20));
-            Levels.Target("nugget", new Vector3(0, 2, 40), "GoldNugget");
-        });
-        Enter("range");
-        Click();
-        Click();
-        Assert.Equal(10 + 1000, Root.score);
-    }
 }

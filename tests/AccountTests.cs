@@ -1,0 +1,140 @@
+using com.shephertz.app42.paas.sdk.csharp.user;
+using UnityEngine;
+using Xunit;
+
+public class AccountTests : GameTest
+{
+    private static AccountScriptDiag Dialogue => GameObject.Find("AccountPanel").GetComponent<AccountScriptDiag>();
+    private static string Text(int key) => Root.TLN.getTextFor(key);
+
+    // The menu with the sign-up form on the account panel, beside the dialogue.
+    private static AccountScript MenuWithForm()
+    {
+        Host.RegisterScene("Menu", () =>
+        {
+            Scenes.BuildMenu();
+            GameObject panel = GameObject.Find("Canvas").GetComponent<MenuScript>().AccountPanel;
+            Host.Add<AccountScript>(Host.Make("Form", panel.transform, true));
+        });
+        Online();
+        PlayerPrefs.SetInt("CompletedTutorial", 1);
+        Host.Load("Menu");
+        return GameObject.Find("Form").GetComponent<AccountScript>();
+    }
+
+    private static bool PasswordIs(string name, string password)
+    {
+        bool ok = false;
+        new UserService().Authenticate(name, password, new Probe(() => ok = true));
+        Host.Frame();
+        return ok;
+    }
+
+    private class Probe : com.shephertz.app42.paas.sdk.csharp.App42CallBack
+    {
+        private readonly System.Action success;
+        public Probe(System.Action success) { this.success = success; }
+        public void OnSuccess(object response) => success();
+        public void OnException(System.Exception e) { }
+    }
+
+    [Fact]
+    public void ANewPlayerRegistersThroughTheDialogueThenChoosesAPassword()
+    {
+        PlayerPrefs.SetInt("CompletedTutorial", 1);
+        Online();
+        Host.Load("Menu");
+        Dialogue.ClickYes();
+        Dialogue.ifName.text = "Walker";
+        Dialogue.ClickYes();
+        Host.Frames(2);
+        Assert.True(Shows(Text(83)));
+        string uid = PlayerPrefs.GetString("User_UID");
+        Assert.Equal(32, uid.Length);
+        Assert.Equal(5, Root.GT.nbGem);
+
+        Dialogue.ifPass.text = "goldrush";
+        Dialogue.ClickYes();
+        Host.Frames(3);
+        Assert.Equal("goldrush", PlayerPrefs.GetString("User_Pass"));
+        Assert.True(PasswordIs(uid, "goldrush"));
+        Assert.False(Menu.AccountPanel.activeSelf);
+        Assert.True(Root.USR.isOnline());
+    }
+
+    [Fact]
+    public void TheFormRegistersSignsInByEmailAndPlaysOffline()
+    {
+        AccountScript form = MenuWithForm();
+        form.ifName.text = "Walker";
+        form.ifMail.text = "Walker@Mail.example";
+        form.ifPass.text = "secret1";
+        form.clickValidate();
+        Host.Frames(2);
+        Assert.Equal("walker@mail.example", Root.USR.usr.email);
+        Assert.Equal("Walker", Root.USR.getUserNickName());
+
+        Root.USR.logOut();
+        form.clickSwitchBtn();
+        form.ifMail.text = "walker@mail.example";
+        form.ifPass.text = "secret1";
+        form.clickValidate();
+        Host.Frames(2);
+        Assert.True(Root.USR.isOnline());
+        Assert.False(Menu.AccountPanel.activeSelf);
+
+        Root.USR.logOut();
+        form.clickPlayOffline();
+        Assert.True(Root.USR.isPlayingOffline());
+        Assert.True(Menu.LVLSView.activeSelf);
+    }
+
+    [Fact]
+    public void TheFormShowsEachFieldError()
+    {
+        AccountScript form = MenuWithForm();
+        form.ifName.text = "Joe";
+        form.ifPass.text = "secret1";
+        form.ifMail.text = "joe@mail.example";
+        form.clickValidate();
+        Assert.Equal(Text(64), form.tError.text);
+        form.ifName.text = "Walker";
+        form.ifPass.text = "short";
+        form.clickValidate();
+        Assert.Equal(Text(65), form.tError.text);
+        form.ifPass.text = "secret1";
+        form.ifMail.text = "";
+        form.clickValidate();
+        Assert.Equal(Text(66), form.tError.text);
+        Host.Frames(200, 1f / 50f);
+        Assert.False(form.tError.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void SignInErrorsReachTheDialogue()
+    {
+        StoredUser("walker", "secret1", "walker@gmail.com");
+        PlayerPrefs.SetString("User_UID", "");
+        Online();
+        Host.Load("Menu");
+
+        Dialogue.ClickNo();
+        Dialogue.ifName.text = "Walker";
+        Dialogue.ClickYes();
+        Dialogue.ifPass.text = "wrong-one";
+        Dialogue.ClickYes();
+        Host.Frames(2);
+        Assert.Equal(Text(67), Dialogue.tError.text);
+        Assert.False(Root.USR.isOnline());
+
+        Dialogue.ClickSwitch();
+        Dialogue.ifName.text = "Walker";
+        Dialogue.ClickYes();
+        Host.Frames(2);
+        Assert.Equal(Text(63), Dialogue.tError.text);
+
+        Dialogue.ifName.text = "Bad Name";
+        Dialogue.ClickYes();
+        Assert.Equal(Text(66), Dialogue.tError.text);
+    }
+}
