@@ -31,6 +31,7 @@ public static class Scenes
             menu.BtnLoading, menu.BtnTutorial, menu.BtnAddFriends, menu.BtnWatchAdd, menu.BtnTheDev })
             widget.transform.SetParent(menu.PanelMenu.transform, false);
         menu.LVLSView.transform.SetParent(menu.PanelMenu.transform, false);
+        menu.LVLSView.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
         foreach (GameObject avatar in new[] { menu.AvatarOldMan, menu.AvatarSkeleton, menu.AvatarCowboy })
             avatar.AddComponent<Animator>();
         Host.Add<AccountScriptDiag>(menu.AccountPanel);

@@ -25,17 +25,9 @@ public class AccountTests : GameTest
     private static bool PasswordIs(string name, string password)
     {
         bool ok = false;
-        new UserService().Authenticate(name, password, new Probe(() => ok = true));
+        new UserService().Authenticate(name, password, new Probe(r => ok = true));
         Host.Frame();
         return ok;
-    }
-
-    private class Probe : com.shephertz.app42.paas.sdk.csharp.App42CallBack
-    {
-        private readonly System.Action success;
-        public Probe(System.Action success) { this.success = success; }
-        public void OnSuccess(object response) => success();
-        public void OnException(System.Exception e) { }
     }
 
     [Fact]

@@ -1,6 +1,8 @@
 // What every test starts from: the host reset, the level scenes and prefabs registered, and the
 // game pointed at the web-server stand-in (online) or at a closed port (offline).
 using System.Net;
+using com.shephertz.app42.paas.sdk.csharp;
+using com.shephertz.app42.paas.sdk.csharp.storage;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -49,9 +51,44 @@ public abstract class GameTest
         Host.Frame();
     }
 
-    protected class Ignore : com.shephertz.app42.paas.sdk.csharp.App42CallBack
+    // The player's record as the back end holds it (after the frame that answers).
+    protected static void SaveRecord(string json) =>
+        new StorageService().InsertJSONDocument("GRS", "COL_USR_DTL", json, new Ignore());
+    protected static string Record(string uid)
+    {
+        string found = null;
+        new StorageService().FindDocumentByKeyValue("GRS", "COL_USR_DTL", "uid", uid,
+            new Probe(r => found = ((Storage)r).GetJsonDocList()[0].GetJsonDoc()));
+        Host.Frame();
+        return found;
+    }
+
+    // A time minutes ago as the game's server gives it (Y:M:D:h:m:s, UTC).
+    protected static string ServerTime(int minutesAgo)
+    {
+        System.DateTime t = System.DateTime.UtcNow.AddMinutes(-minutesAgo);
+        return t.Year + ":" + t.Month + ":" + t.Day + ":" + t.Hour + ":" + t.Minute + ":" + t.Second;
+    }
+
+    protected static void SignIn(string name)
+    {
+        Online();
+        StoredUser(name);
+        Host.Load("Menu");
+        Host.Frames(4);
+    }
+
+    protected class Ignore : App42CallBack
     {
         public void OnSuccess(object response) { }
+        public void OnException(System.Exception e) { }
+    }
+
+    protected class Probe : App42CallBack
+    {
+        private readonly System.Action<object> success;
+        public Probe(System.Action<object> success) { this.success = success; }
+        public void OnSuccess(object response) => success(response);
         public void OnException(System.Exception e) { }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using com.shephertz.app42.paas.sdk.csharp.storage;
 using UnityEngine;
 using UnityEngine.UI;
@@ -6,20 +5,12 @@ using Xunit;
 
 public class GemTests : GameTest
 {
-    private static string ServerTimeAgo(int minutes)
-    {
-        DateTime t = DateTime.UtcNow.AddMinutes(-minutes);
-        return t.Year + ":" + t.Month + ":" + t.Day + ":" + t.Hour + ":" + t.Minute + ":" + t.Second;
-    }
-
     // A signed-in player whose cloud record holds gems and the time of the last one.
     private static void SignInWithRecord(int gems, int minutesAgo)
     {
         Online();
         StoredUser("walker");
-        new StorageService().InsertJSONDocument("GRS", "COL_USR_DTL",
-            "{\"uid\":\"walker\",\"nickname\":\"Walker\",\"friends\":[],\"nbGems\":" + gems + ",\"lastgem\":\"" + ServerTimeAgo(minutesAgo) + "\",\"leftgem\":\"10:00\",\"Scores\":[]}",
-            new Ignore());
+        SaveRecord("{\"uid\":\"walker\",\"nickname\":\"Walker\",\"friends\":[],\"nbGems\":" + gems + ",\"lastgem\":\"" + ServerTime(minutesAgo) + "\",\"leftgem\":\"10:00\",\"Scores\":[]}");
         Host.Load("Menu");
         Host.Frames(4);
     }
