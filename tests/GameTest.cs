@@ -43,6 +43,8 @@ public abstract class GameTest
         PlayerPrefs.SetInt("CompletedTutorial", completedTutorial);
     }
 
+    protected static void Seconds(float seconds) => Host.Frames((int)System.Math.Round(seconds / 0.05f), 0.05f);
+
     protected static void Click()
     {
         Host.Mouse(Input.mousePosition.x, Input.mousePosition.y, true);

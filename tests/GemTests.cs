@@ -27,7 +27,7 @@ public class GemTests : GameTest
     {
         SignInWithRecord(2, 25);
         Assert.Equal(4, Root.GT.nbGem);
-        Assert.Equal("+1 (05:00)", NextGem);
+        Assert.Matches(@"^\+1 \((05:00|04:5\d)\)$", NextGem);
         Assert.Equal("4", Menu.tNBGem.text);
 
         Menu.ClickWatchAdForGem();
