@@ -104,6 +104,12 @@ public static class Scenes
             go.AddComponent<faceTheCamera>();
             Host.Add<MultColor>(Host.Make("Popup", go.transform, true));
         });
+        foreach (string board in new[] { "Target", "TargetGold", "TargetCrossed" })
+            Host.RegisterPrefab(board, go =>
+            {
+                go.tag = board;
+                go.AddComponent<MeshCollider>();
+            });
         Host.RegisterPrefab("PanelLvlEnd", go =>
         {
             go.AddComponent<RectTransform>();

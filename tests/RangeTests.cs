@@ -1,0 +1,114 @@
+using UnityEngine;
+using Xunit;
+
+public class RangeTests : GameTest
+{
+    // A block on the line of sight at x: its lever lies along -x and stands up to hold the target
+    // 2 units high, in front of the camera.
+    private static RangeBlock Block(string name, Transform range, float x)
+    {
+        GameObject block = Host.Make(name, range);
+        block.transform.position = new Vector3(x, 0, 20);
+        GameObject lever = Host.Make("Lever", block.transform);
+        GameObject hook = Host.Make("Hook", lever.transform);
+        hook.transform.localPosition = new Vector3(-2, 0, 0);
+        RangeBlock rb = block.AddComponent<RangeBlock>();
+        rb.Lever = lever;
+        rb.Hook = hook;
+        return rb;
+    }
+
+    private static void Enter(string scene)
+    {
+        PlayerPrefs.SetInt("CompletedTutorial", 1);
+        Host.Load("Menu");
+        Host.Load(scene);
+        GameObject.Find("Canvas").GetComponent<InGameMenu>().ClickPlay();
+    }
+
+    private static void Aim(float x) => Host.Mouse(x, 0, false);
+
+    [Fact]
+    public void WavesOfTargetsStandUpFallWhenHitAndTheRangeEndsAfterItsWaves()
+    {
+        RangeBlock left = null, right = null;
+        Levels.Register<StaticGyroCamera>("theRange", level =>
+        {
+            level.TimeInSec = 300;
+            RangeTargets range = Host.Make<RangeTargets>("Range");
+            range.numberWaves = 2;
+            range.CanHaveSimpleTarget = true;
+            left = Block("Left", range.transform, 0);
+            right = Block("Right", range.transform, 12);
+        });
+        Enter("theRange");
+        Seconds(0.5f);
+        Assert.True(left.Up && right.Up);
+        Assert.Equal(2f, left.Hooked.transform.position.y, 2);
+
+        Click();
+        Seconds(0.5f);
+        Assert.Equal(10, Root.score);
+        Assert.False(left.Up);
+        Assert.True(left.Hooked == null);
+
+        Aim(500 * Mathf.Atan2(12, 20));
+        Seconds(0.1f);
+        Click();
+        Seconds(0.6f);
+        Assert.Equal(30, Root.score);
+        Assert.True(left.Up && right.Up);
+        Assert.False(left.Hooked == null);
+
+        Click();
+        Aim(0);
+        Seconds(0.1f);
+        Click();
+        Seconds(0.7f);
+        Assert.True(left.Hooked == null);
+        Assert.True(right.Hooked == null);
+        Assert.True(left.Up && right.Up);
+    }
+
+    [Fact]
+    public void TargetsPopUpWhenTheWagonPassesGoldShowsOnceAllAreDownAndTheyHideBehindIt()
+    {
+        GameObject gold = null;
+        Levels.Register<StaticGyroCamera>("theHill", level =>
+        {
+            level.TimeInSec = 300;
+            TargetScript group = Host.Make<TargetScript>("Group");
+            Levels.Target("A", new Vector3(0, 2, 20), "Target", group.transform);
+            Levels.Target("B", new Vector3(0, 2, 30), "Target", group.transform);
+            gold = Levels.Target("Gold", new Vector3(0, 2, 40), "TargetGold", group.transform);
+            GameObject up = Host.Make("Up", group.transform);
+            up.AddComponent<TargetUp>();
+            up.AddComponent<BoxCollider>().isTrigger = true;
+            up.transform.position = new Vector3(0, 0, 5);
+            GameObject down = Host.Make("Down", group.transform);
+            down.AddComponent<TargetDown>();
+            down.AddComponent<BoxCollider>().isTrigger = true;
+            down.transform.position = new Vector3(0, 0, 8);
+            GameObject wheels = Host.Make("WagonWheelsFront");
+            wheels.AddComponent<BoxCollider>();
+            wheels.transform.position = new Vector3(0, 0, 0);
+        });
+        Enter("theHill");
+        Assert.Null(GameObject.Find("A"));
+        GameObject wheels = GameObject.Find("WagonWheelsFront");
+        wheels.transform.position = new Vector3(0, 0, 5);
+        Seconds(0.1f);
+        Assert.NotNull(GameObject.Find("A"));
+        Assert.Null(GameObject.Find("B"));
+        Seconds(0.3f);
+        Assert.NotNull(GameObject.Find("B"));
+        Assert.False(gold.activeSelf);
+
+        Click();
+        Click();
+        Assert.True(gold.activeSelf);
+        wheels.transform.position = new Vector3(0, 0, 8);
+        Seconds(0.1f);
+        Assert.False(gold.activeSelf);
+    }
+}
