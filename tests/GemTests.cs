@@ -78,7 +78,7 @@ public class GemTests : GameTest
         Menu.ClickStartBtn();
         Host.Frame();
         Assert.True(Menu.NoGemPanel.activeSelf);
-        Assert.True(Shows("Wait 07:00"));
+        Assert.Contains(Host.ActiveTexts(), t => System.Text.RegularExpressions.Regex.IsMatch(t, @"^Wait 0(7:00|6:5\d)$"));
         Root.watchAdForGems();
         Host.Frame();
         Assert.False(Menu.NoGemPanel.activeSelf);

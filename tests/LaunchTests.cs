@@ -20,4 +20,49 @@ public class LaunchTests : GameTest
         Assert.Equal("Menu", Scene);
         Assert.Equal(2, PlayerPrefs.GetInt("nbLaunch"));
     }
+
+    [Theory]
+    [InlineData("fr-FR", "Chargement")]
+    [InlineData("zh-TW", "请等待")]
+    [InlineData("de-DE", "Loading")]
+    public void TheTextLanguageFollowsTheSystemLanguageWithEnglishAsFallback(string culture, string loading)
+    {
+        System.Globalization.CultureInfo was = System.Globalization.CultureInfo.CurrentUICulture;
+        System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo(culture);
+        try
+        {
+            PlayerPrefs.SetInt("CompletedTutorial", 1);
+            Host.Load("Menu");
+            Assert.Equal(loading, Root.TLN.getTextFor(1));
+        }
+        finally { System.Globalization.CultureInfo.CurrentUICulture = was; }
+    }
+
+    [Fact]
+    public void AStoredUserIsSignedInOrShownTheLoginPanelWithTheErrorOrPlaysOffline()
+    {
+        StoredUser("walker");
+        Online();
+        Host.Load("Menu");
+        Host.Frames(2);
+        Assert.True(Root.USR.isOnline());
+        Assert.True(Menu.LVLSView.activeSelf);
+
+        Host.Quit();
+        PlayerPrefs.SetString("User_Pass", "changed-elsewhere");
+        Host.Load("Menu");
+        Host.Frames(2);
+        Assert.True(Menu.AccountPanel.activeSelf);
+        Assert.True(Shows(Root.TLN.getTextFor(67)));
+        Assert.Equal(string.Empty, PlayerPrefs.GetString("User_UID"));
+
+        Host.Quit();
+        PlayerPrefs.SetString("User_UID", "walker");
+        Offline();
+        Host.Load("Menu");
+        Assert.True(Root.NoInternet);
+        Assert.False(Menu.AccountPanel.activeSelf);
+        Assert.True(Menu.LVLSView.activeSelf);
+        Assert.Equal("walker", PlayerPrefs.GetString("User_UID"));
+    }
 }

@@ -36,6 +36,7 @@ public class ShootingTests : GameTest
         Click();
         Assert.Equal(10 + 30 * 2, Root.score);
         Assert.Equal("x2", Combo.text);
+        Assert.Equal(0.984f, Combo.color.r, 3);
         Click();
         Assert.Equal(70 + 1000, Root.score);
         Assert.Equal("1070", GameObject.Find("txtScore").GetComponent<Text>().text);

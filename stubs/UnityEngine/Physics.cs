@@ -191,7 +191,8 @@ namespace UnityEngine
         private Vector3 dest;
         private bool stopped;
         public bool hasPath { get; private set; }
-        public Vector3 destination { get => dest; set { dest = value; hasPath = true; } }
+        // With no path the destination is where the agent stands.
+        public Vector3 destination { get => hasPath ? dest : transform.position; set { dest = value; hasPath = true; } }
         public bool SetDestination(Vector3 target) { destination = target; return true; }
         public bool SetPath(NavMeshPath path)
         {
