@@ -4,10 +4,10 @@ using Xunit;
 
 public class FriendTests : GameTest
 {
-    private static void Player(string uid, string nickname, string inviteKey, string scores)
+    private static void Player(string uid, string nickname, string inviteKey, string scores, string friends = "")
     {
         StoredUser(uid);
-        SaveRecord("{\"uid\":\"" + uid + "\",\"nickname\":\"" + nickname + "\",\"friends\":[],\"inviteKey\":\"" + inviteKey + "\",\"Scores\":[" + scores + "]}");
+        SaveRecord("{\"uid\":\"" + uid + "\",\"nickname\":\"" + nickname + "\",\"friends\":[" + friends + "],\"inviteKey\":\"" + inviteKey + "\",\"Scores\":[" + scores + "]}");
     }
 
     [Fact]
@@ -57,5 +57,16 @@ public class FriendTests : GameTest
         Assert.Equal("Walker", Root.USR.Friends.Single().nickname);
         Assert.Contains("\"friends\": [\"rider\"]", Record("walker"));
         Assert.Equal(0, PlayerPrefs.GetInt("frndtoaddcnt"));
+    }
+
+    [Fact]
+    public void ThePlayersIdIsSplicedAheadOfAFriendsExistingFriends()
+    {
+        Player("rider", "Rider", "rid1214", "", "\"drifter\"");
+        Player("walker", "Walker", "wal1214", "");
+        SignIn("walker");
+        Root.USR.getFriendUIDWithEmail("rider@gmail.com");
+        Host.Frames(4);
+        Assert.Contains("\"friends\": [\"walker\", \"drifter\"]", Record("rider"));
     }
 }

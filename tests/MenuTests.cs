@@ -52,4 +52,20 @@ public class MenuTests : GameTest
         Host.Frame();
         Assert.Equal("tutorial", Scene);
     }
+
+    [Fact]
+    public void ALevelUnlocksOnlyWhenThePreviousLevelsBestIsAboveItsThreshold()
+    {
+        PlayerPrefs.SetInt("CompletedTutorial", 1);
+        PlayerPrefs.SetInt("BestScoreAt1", 5000);
+        PlayerPrefs.SetInt("BestScoreAt2", 2501);
+        Host.Load("Menu");
+        LevelClass levels = Root.LVL;
+        levels.LoadLocalLevelList("0:0:0\n1:1:10000\n2:2:5000\n3:2:2500\n5:0:0\n");
+        Assert.True(levels.levelUnlockedStatus(0));
+        Assert.False(levels.levelUnlockedStatus(1));
+        Assert.False(levels.levelUnlockedStatus(2));
+        Assert.True(levels.levelUnlockedStatus(3));
+        Assert.False(levels.levelUnlockedStatus(5));
+    }
 }
