@@ -167,7 +167,6 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(src.name, src.tr is RectTransform ? new[] { typeof(RectTransform) } : null);
             go.tag = src.tag;
-            go.layer = src.layer;
             go.active = src.active;
             go.tr.localPosition = src.tr.localPosition;
             go.tr.localRotation = src.tr.localRotation;

@@ -40,7 +40,6 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) => Engine.Instantiate(original, null);
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent);
 
         public static Object FindObjectOfType(Type type)
         {
@@ -61,7 +60,6 @@ namespace UnityEngine
         internal bool keep;
         internal readonly bool isAsset;
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] types)
@@ -89,8 +87,6 @@ namespace UnityEngine
             active = value;
             if (!was && activeInHierarchy) Engine.Activated(this);
         }
-
-        public bool CompareTag(string t) => tag == t;
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
@@ -163,11 +159,6 @@ namespace UnityEngine
                 if (go.tag == tag && go.activeInHierarchy) list.Add(go);
             return list.ToArray();
         }
-        public static GameObject FindWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
     }
 
     public class Component : Object
@@ -185,7 +176,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public bool CompareTag(string t) => go.tag == t;
     }
 
     public class Behaviour : Component
@@ -202,13 +192,9 @@ namespace UnityEngine
                 if (value && awoken && go.activeInHierarchy) Engine.Send(this, "OnEnable");
             }
         }
-        public bool isActiveAndEnabled => isEnabled && go.activeInHierarchy;
     }
 
-    public class MonoBehaviour : Behaviour
-    {
-        public void Invoke(string methodName, float time) => Engine.Send(this, methodName);
-    }
+    public class MonoBehaviour : Behaviour { }
 
     public class Transform : Component, IEnumerable
     {
@@ -220,8 +206,6 @@ namespace UnityEngine
 
         public Transform parent { get => parentTr; set => SetParent(value, true); }
         public Transform root => parentTr == null ? this : parentTr.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int i) => children[i];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         public void SetParent(Transform p) => SetParent(p, true);
@@ -271,7 +255,6 @@ namespace UnityEngine
             Vector3 d = target - position;
             if (d != Vector3.zero) rotation = Quaternion.LookRotation(d);
         }
-        public void LookAt(Transform target) => LookAt(target.position);
 
         public Transform Find(string path)
         {
@@ -288,9 +271,5 @@ namespace UnityEngine
         }
     }
 
-    public class RectTransform : Transform
-    {
-        public Vector2 sizeDelta;
-        public Vector2 anchoredPosition;
-    }
+    public class RectTransform : Transform { }
 }

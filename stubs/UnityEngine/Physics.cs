@@ -29,11 +29,6 @@ namespace UnityEngine
         public Vector3 size = Vector3.one;
         internal override Vector3 LocalSize => size;
     }
-    public class SphereCollider : Collider
-    {
-        public float radius = 0.5f;
-        internal override Vector3 LocalSize => Vector3.one * radius * 2f;
-    }
     public class CapsuleCollider : Collider
     {
         public float radius = 0.5f;
@@ -52,17 +47,16 @@ namespace UnityEngine
     }
 
     [Flags] public enum RigidbodyConstraints { None = 0, FreezeRotation = 112 }
-    public enum ForceMode { Force, Impulse, VelocityChange, Acceleration }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1f;
         public bool useGravity = true;
         public bool isKinematic;
         public RigidbodyConstraints constraints;
         public void MovePosition(Vector3 position) => transform.position = position;
-        public void AddForce(Vector3 force) => velocity += force / mass * Time.fixedDeltaTime;
+        // A force on a body of mass 1 over one physics step.
+        public void AddForce(Vector3 force) => velocity += force * Time.fixedDeltaTime;
         public void AddForceAtPosition(Vector3 force, Vector3 position) => AddForce(force);
     }
 
@@ -228,7 +222,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
         public bool loop;
         public bool isPlaying { get; private set; }
         public bool isPaused { get; private set; }

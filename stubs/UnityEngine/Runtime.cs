@@ -17,19 +17,17 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
         public static int frameCount { get; private set; }
         internal static void BeginFrame(float seconds)
         {
             frameCount++;
-            unscaledDeltaTime = seconds;
             unscaledTime += seconds;
             deltaTime = seconds * timeScale;
             time += deltaTime;
         }
-        internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0; timeScale = 1; frameCount = 0; }
+        internal static void Reset() { time = deltaTime = unscaledTime = 0; timeScale = 1; frameCount = 0; }
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -66,11 +64,10 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int b) => Now("mouse" + b) && !Before("mouse" + b);
         public static bool GetMouseButtonUp(int b) => !Now("mouse" + b) && Before("mouse" + b);
         public static bool GetKey(string k) => Now(k);
-        public static bool GetKeyDown(string k) => Now(k) && !Before(k);
         public static bool GetKeyUp(string k) => !Now(k) && Before(k);
         // "Fire1" is the left mouse button or the left control key, as in Unity's default input.
         public static bool GetButtonDown(string button) =>
-            button == "Fire1" && (GetMouseButtonDown(0) || GetKeyDown("left ctrl"));
+            button == "Fire1" && (GetMouseButtonDown(0) || (Now("left ctrl") && !Before("left ctrl")));
 
         internal static void EndFrame()
         {
@@ -137,7 +134,6 @@ namespace UnityEngine
         public static readonly List<string> lines = new List<string>();
         private static void Write(string s) { lines.Add(s); Console.WriteLine(s); }
         public static void Log(object message) => Write(message?.ToString());
-        public static void LogWarning(object message) => Write("Warning: " + message);
         public static void LogError(object message) => Write("Error: " + message);
         public static void LogException(Exception e) => Write(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
     }
@@ -146,15 +142,11 @@ namespace UnityEngine
     {
         private static readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) => values[key] = value;
-        public static void SetFloat(string key, float value) => values[key] = value;
         public static void SetString(string key, string value) => values[key] = value;
-        public static bool HasKey(string key) => values.ContainsKey(key);
         public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
-        public static void Save() { }
     }
 
     public class Sprite : Object { }

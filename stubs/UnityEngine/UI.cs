@@ -37,13 +37,11 @@ namespace UnityEngine.UI
     public struct ColorBlock
     {
         public Color normalColor;
-        public static ColorBlock defaultColorBlock => new ColorBlock { normalColor = Color.white };
     }
 
     public class Selectable : UIBehaviour
     {
-        public ColorBlock colors = ColorBlock.defaultColorBlock;
-        public bool interactable = true;
+        public ColorBlock colors = new ColorBlock { normalColor = Color.white };
     }
 
     public class Button : Selectable { }
