@@ -47,4 +47,29 @@ public class ShootingTests : GameTest
         Assert.Equal(1080, Root.score);
         Assert.Null(GameObject.Find("side"));
     }
+
+    [Fact]
+    public void ATouchFiresOnceWhenItBeginsAndNothingFiresOverTheUI()
+    {
+        Levels.Register<StaticGyroCamera>("range", level =>
+        {
+            level.TimeInSec = 300;
+            Levels.Target("near", new Vector3(0.4f, 2, 20));
+            Levels.Target("far", new Vector3(0.4f, 2, 30));
+        });
+        Enter("range");
+        Host.Touches(new Touch { fingerId = 0, phase = TouchPhase.Began });
+        Host.Frame();
+        Host.Touches(new Touch { fingerId = 0, phase = TouchPhase.Moved });
+        Host.Frame();
+        Assert.Equal(10, Root.score);
+
+        Host.Touches();
+        Host.PointerOverUI(true);
+        Click();
+        Assert.Equal(10, Root.score);
+        Host.PointerOverUI(false);
+        Click();
+        Assert.Equal(30, Root.score);
+    }
 }
