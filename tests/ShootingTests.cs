@@ -72,4 +72,38 @@ public class ShootingTests : GameTest
         Click();
         Assert.Equal(30, Root.score);
     }
+
+    [Fact]
+    public void GoldSkullsCrossedTargetsAndBreakablesEachScoreTheirOwnWay()
+    {
+        Levels.Register<StaticGyroCamera>("range", level =>
+        {
+            level.TimeInSec = 300;
+            Levels.Target("gold", new Vector3(0.4f, 2, 20), "TargetGold");
+            Levels.Target("skull", new Vector3(0.4f, 2, 25), "SKLHead");
+            TargetScript group = Host.Make<TargetScript>("Group");
+            Levels.Target("crossed", new Vector3(0.4f, 2, 30), "TargetCrossed", group.transform);
+            Breakable crate = Host.Make<Breakable>("crate");
+            crate.transform.position = new Vector3(0, 2, 35);
+            crate.gameObject.AddComponent<BoxCollider>();
+            crate.NbHits = 2;
+            crate.pointsPerHit = 5;
+            crate.pointsWhenBroken = 100;
+            crate.useComboMult = true;
+        });
+        Enter("range");
+        Click();
+        Assert.Equal(50, Root.score);
+        Click();
+        Assert.Equal(50 + 100 * 2, Root.score);
+        Click();
+        Assert.Equal(250, Root.score);
+        Assert.Equal("x0", Combo.text);
+        Click();
+        Assert.Equal(255, Root.score);
+        Assert.NotNull(GameObject.Find("crate"));
+        Click();
+        Assert.Equal(355, Root.score);
+        Assert.Null(GameObject.Find("crate"));
+    }
 }
