@@ -59,11 +59,10 @@ namespace UnityEngine
         {
             if (c.destroyed) return;
             MethodInfo m = Find(c.GetType(), message);
-            if (m == null) return;
+            if (m == null || m.GetParameters().Length != args.Length) return;
             try
             {
-                ParameterInfo[] ps = m.GetParameters();
-                m.Invoke(c, ps.Length == 0 ? null : args.Length == ps.Length ? args : null);
+                m.Invoke(c, args.Length == 0 ? null : args);
             }
             catch (TargetInvocationException e)
             {

@@ -49,7 +49,6 @@ namespace UnityEngine
                         if (type.IsInstanceOfType(c) && !c.destroyed) return c;
             return null;
         }
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
     }
 
     public sealed class GameObject : Object
@@ -96,7 +95,6 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             components.Add(c);
-            c.Added();
             if (!Engine.Deferring && activeInHierarchy && !isAsset) Engine.WakeComponent(c);
             return c;
         }
@@ -168,10 +166,8 @@ namespace UnityEngine
         public Transform transform => go.tr;
         public override string name { get => go.name; set => go.name = value; }
         public string tag { get => go.tag; set => go.tag = value; }
-        internal virtual void Added() { }
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
