@@ -22,6 +22,14 @@ public class AccountTests : GameTest
         return GameObject.Find("Form").GetComponent<AccountScript>();
     }
 
+    private static void Submit(AccountScript form, string name, string mail, string password)
+    {
+        form.ifName.text = name;
+        form.ifMail.text = mail;
+        form.ifPass.text = password;
+        form.clickValidate();
+    }
+
     private static bool PasswordIs(string name, string password)
     {
         bool ok = false;
@@ -58,19 +66,14 @@ public class AccountTests : GameTest
     public void TheFormRegistersSignsInByEmailAndPlaysOffline()
     {
         AccountScript form = MenuWithForm();
-        form.ifName.text = "Walker";
-        form.ifMail.text = "Walker@Mail.example";
-        form.ifPass.text = "secret1";
-        form.clickValidate();
+        Submit(form, "Walker", "Walker@Mail.example", "secret1");
         Host.Frames(2);
         Assert.Equal("walker@mail.example", Root.USR.usr.email);
         Assert.Equal("Walker", Root.USR.getUserNickName());
 
         Root.USR.logOut();
         form.clickSwitchBtn();
-        form.ifMail.text = "walker@mail.example";
-        form.ifPass.text = "secret1";
-        form.clickValidate();
+        Submit(form, "", "walker@mail.example", "secret1");
         Host.Frames(2);
         Assert.True(Root.USR.isOnline());
         Assert.False(Menu.AccountPanel.activeSelf);
@@ -85,18 +88,11 @@ public class AccountTests : GameTest
     public void TheFormShowsEachFieldError()
     {
         AccountScript form = MenuWithForm();
-        form.ifName.text = "Joe";
-        form.ifPass.text = "secret1";
-        form.ifMail.text = "joe@mail.example";
-        form.clickValidate();
+        Submit(form, "Joe", "joe@mail.example", "secret1");
         Assert.Equal(Text(64), form.tError.text);
-        form.ifName.text = "Walker";
-        form.ifPass.text = "short";
-        form.clickValidate();
+        Submit(form, "Walker", "joe@mail.example", "short");
         Assert.Equal(Text(65), form.tError.text);
-        form.ifPass.text = "secret1";
-        form.ifMail.text = "";
-        form.clickValidate();
+        Submit(form, "Walker", "", "secret1");
         Assert.Equal(Text(66), form.tError.text);
         Host.Frames(200, 1f / 50f);
         Assert.False(form.tError.gameObject.activeSelf);

@@ -5,23 +5,24 @@ public class SettingsTests : GameTest
 {
     private static AccountEditDiagScript Settings => Menu.AccountEditPanel.GetComponent<AccountEditDiagScript>();
 
+    private static void Change(string oldPassword, string newPassword)
+    {
+        Settings.ifOldPass.text = oldPassword;
+        Settings.ifNewPass.text = newPassword;
+        Settings.clickUpdate();
+    }
+
     [Fact]
     public void ThePasswordChangesOnlyWithTheOldOneAndCancelAndLogOutCloseTheSettings()
     {
         SignIn("walker");
         Menu.ClickSettingsBtn();
         Assert.True(Shows(Root.TLN.getTextFor(11)));
-        Settings.ifOldPass.text = "not-it";
-        Settings.ifNewPass.text = "goldrush";
-        Settings.clickUpdate();
+        Change("not-it", "goldrush");
         Assert.Equal(Root.TLN.getTextFor(67), Settings.tError.text);
-        Settings.ifNewPass.text = "gold";
-        Settings.clickUpdate();
+        Change("not-it", "gold");
         Assert.Equal(Root.TLN.getTextFor(65), Settings.tError.text);
-
-        Settings.ifOldPass.text = "secret1";
-        Settings.ifNewPass.text = "goldrush";
-        Settings.clickUpdate();
+        Change("secret1", "goldrush");
         Host.Frames(2);
         Assert.Equal("goldrush", PlayerPrefs.GetString("User_Pass"));
         Assert.False(Menu.AccountEditPanel.activeSelf);
