@@ -20,8 +20,7 @@ public static class Levels
         T level = env.AddComponent<T>();
         typeof(T).GetField("MainCamera")?.SetValue(level, cam.GetComponent<Camera>());
         Host.Fill(level);
-        foreach (string field in new[] { "TxtTimeLeft" })
-            (typeof(T).GetField(field)?.GetValue(level) as Text)?.gameObject.AddComponent<Text3DEffect>();
+        (typeof(T).GetField("TxtTimeLeft")?.GetValue(level) as Text)?.gameObject.AddComponent<Text3DEffect>();
         if (!(level is GyroCamera))
         {
             TapScreen tap = env.AddComponent<TapScreen>();
