@@ -22,12 +22,12 @@ namespace UnityEngine
             if (!go.isAsset) objects.Add(go);
         }
 
-        internal static List<GameObject> Live()
+        // The scene's objects in creation order, each given only while it is still active when
+        // reached, so what a message switches off or destroys on the way is passed over.
+        internal static IEnumerable<GameObject> Active()
         {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in objects)
-                if (!go.destroyed) list.Add(go);
-            return list;
+            foreach (GameObject go in objects.ToArray())
+                if (go.activeInHierarchy) yield return go;
         }
 
         internal static void MakeRect(GameObject go)
@@ -209,10 +209,9 @@ namespace UnityEngine
 
         private static IEnumerable<Behaviour> Behaviours()
         {
-            foreach (GameObject go in Live())
-                if (go.activeInHierarchy)
-                    foreach (Component c in go.components.ToArray())
-                        if (c is Behaviour b && b.enabled && b.awoken && !b.destroyed && go.activeInHierarchy) yield return b;
+            foreach (GameObject go in Active())
+                foreach (Component c in go.components.ToArray())
+                    if (c is Behaviour b && b.enabled && b.awoken && !b.destroyed && go.activeInHierarchy) yield return b;
         }
 
         internal static void Frame(float seconds)
@@ -240,7 +239,7 @@ namespace UnityEngine
             pendingScene = null;
             if (mode == LoadSceneMode.Single)
             {
-                foreach (GameObject go in Live())
+                foreach (GameObject go in objects.ToArray())
                     if (go.tr.parentTr == null && !go.keep) DestroyNow(go);
                 SceneManager.active = scene;
             }
@@ -251,8 +250,7 @@ namespace UnityEngine
             foreach (AsyncOperation op in pendingOps) op.isDone = true;
             pendingOps.Clear();
             int index = SceneManager.IndexOf(scene);
-            foreach (GameObject go in Live())
-                if (go.activeInHierarchy) SendToObject(go, "OnLevelWasLoaded", index);
+            foreach (GameObject go in Active()) SendToObject(go, "OnLevelWasLoaded", index);
         }
 
         internal static void Clear()

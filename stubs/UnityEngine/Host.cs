@@ -103,26 +103,23 @@ namespace UnityEngine
 
         public static void Pause(bool paused)
         {
-            foreach (GameObject go in Engine.Live())
-                if (go.activeInHierarchy) Engine.SendToObject(go, "OnApplicationPause", paused);
+            foreach (GameObject go in Engine.Active()) Engine.SendToObject(go, "OnApplicationPause", paused);
         }
 
         // What the screen shows: the text of every active Text, in scene order.
         public static List<string> ActiveTexts()
         {
             List<string> list = new List<string>();
-            foreach (GameObject go in Engine.Live())
-                if (go.activeInHierarchy)
-                    foreach (Component c in go.components)
-                        if (c is Text t && t.enabled && !t.destroyed && t.text.Length > 0) list.Add(t.text);
+            foreach (GameObject go in Engine.Active())
+                foreach (Component c in go.components)
+                    if (c is Text t && t.enabled && !t.destroyed && t.text.Length > 0) list.Add(t.text);
             return list;
         }
 
         // Ends this launch: the player quits and every object goes; saved data stays.
         public static void Quit()
         {
-            foreach (GameObject go in Engine.Live())
-                if (go.activeInHierarchy) Engine.SendToObject(go, "OnApplicationQuit");
+            foreach (GameObject go in Engine.Active()) Engine.SendToObject(go, "OnApplicationQuit");
             Engine.Clear();
             Resources.loaded.Clear();
             Physics.Reset();

@@ -43,10 +43,9 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
-            foreach (GameObject go in Engine.Live())
-                if (go.activeInHierarchy)
-                    foreach (Component c in go.components)
-                        if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+            foreach (GameObject go in Engine.Active())
+                foreach (Component c in go.components)
+                    if (type.IsInstanceOfType(c) && !c.destroyed) return c;
             return null;
         }
     }
@@ -146,15 +145,15 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            foreach (GameObject go in Engine.Live())
-                if (go.name == name && go.activeInHierarchy) return go;
+            foreach (GameObject go in Engine.Active())
+                if (go.name == name) return go;
             return null;
         }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in Engine.Live())
-                if (go.tag == tag && go.activeInHierarchy) list.Add(go);
+            foreach (GameObject go in Engine.Active())
+                if (go.tag == tag) list.Add(go);
             return list.ToArray();
         }
     }

@@ -68,10 +68,9 @@ namespace UnityEngine
         private static List<Collider> Colliders()
         {
             List<Collider> list = new List<Collider>();
-            foreach (GameObject go in Engine.Live())
-                if (go.activeInHierarchy)
-                    foreach (Component c in go.components)
-                        if (c is Collider col && col.enabled && !col.destroyed) list.Add(col);
+            foreach (GameObject go in Engine.Active())
+                foreach (Component c in go.components)
+                    if (c is Collider col && col.enabled && !col.destroyed) list.Add(col);
             return list;
         }
 
@@ -123,9 +122,9 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
-            foreach (GameObject go in Engine.Live())
+            foreach (GameObject go in Engine.Active())
                 foreach (Component c in go.components.ToArray())
-                    if (c is Rigidbody rb && !rb.isKinematic && go.activeInHierarchy)
+                    if (c is Rigidbody rb && !rb.isKinematic)
                     {
                         if (rb.useGravity) rb.velocity += gravity * dt;
                         rb.transform.position += rb.velocity * dt;
@@ -241,8 +240,8 @@ namespace UnityEngine
         {
             get
             {
-                foreach (GameObject go in Engine.Live())
-                    if (go.tag == "MainCamera" && go.activeInHierarchy)
+                foreach (GameObject go in Engine.Active())
+                    if (go.tag == "MainCamera")
                     {
                         Camera c = go.GetComponent<Camera>();
                         if (c != null && c.enabled) return c;
