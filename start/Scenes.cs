@@ -21,12 +21,17 @@ public static class Scenes
         return cam;
     }
 
+    public static GameObject Canvas()
+    {
+        GameObject canvas = Host.Make("Canvas", null, true);
+        canvas.AddComponent<Canvas>();
+        return canvas;
+    }
+
     public static void BuildMenu()
     {
         MainCamera(Vector3.zero);
-        GameObject canvas = Host.Make("Canvas", null, true);
-        canvas.AddComponent<Canvas>();
-        MenuScript menu = Host.Add<MenuScript>(canvas);
+        MenuScript menu = Host.Add<MenuScript>(Canvas());
         foreach (Component widget in new Component[] { menu.tUserName, menu.tNBGem, menu.tNextGem, menu.BtnPlayOnline, menu.BtnSettings,
             menu.BtnLoading, menu.BtnTutorial, menu.BtnAddFriends, menu.BtnWatchAdd, menu.BtnTheDev })
             widget.transform.SetParent(menu.PanelMenu.transform, false);
@@ -46,9 +51,7 @@ public static class Scenes
     public static void BuildTutorial()
     {
         GameObject cam = MainCamera(new Vector3(0, 2, 0));
-        GameObject canvas = Host.Make("Canvas", null, true);
-        canvas.AddComponent<Canvas>();
-        InGameMenu inGameMenu = Host.Add<InGameMenu>(canvas);
+        InGameMenu inGameMenu = Host.Add<InGameMenu>(Canvas());
 
         GameObject env = Host.Make("GEnv");
         GyroTutorial tutorial = env.AddComponent<GyroTutorial>();

@@ -8,11 +8,9 @@ public class AimingTests : GameTest
     public void TheDeviceAttitudeTurnsTheViewAndRecalibrateReCentresIt()
     {
         Levels.Register<StaticGyroCamera>("theField", level => level.TimeInSec = 300);
-        PlayerPrefs.SetInt("CompletedTutorial", 1);
         Host.Gyro(Quaternion.Euler(10, 0, 0));
-        Host.Load("Menu");
-        Host.Load("theField");
-        GameObject.Find("Canvas").GetComponent<InGameMenu>().ClickPlay();
+        Launch("theField");
+        Play();
         Host.Frames(2);
         Camera cam = Camera.main;
         Assert.Equal(Vector3.forward, cam.transform.forward);
@@ -38,11 +36,9 @@ public class AimingTests : GameTest
             centre = Levels.Target("centre", new Vector3(0, 7, 20), "Target", group.transform);
             Levels.Target("nugget", new Vector3(0, 7, 30), "GoldNugget", group.transform);
         });
-        PlayerPrefs.SetInt("CompletedTutorial", 1);
-        Host.Load("Menu");
-        Host.Load("wagonShooting");
+        Launch("wagonShooting");
         centre.SetActive(true);
-        GameObject.Find("Canvas").GetComponent<InGameMenu>().ClickPlay();
+        Play();
         Host.Frames(2);
         Assert.Equal(new Vector3(0, 7, 0), camera.MainCamera.transform.position);
 

@@ -20,8 +20,7 @@ public class DevSceneTests : GameTest
         Host.RegisterScene("theDev", () =>
         {
             GameObject cam = Scenes.MainCamera(Vector3.zero);
-            GameObject canvas = Host.Make("Canvas", null, true);
-            devMenuScript dev = Host.Add<devMenuScript>(canvas);
+            devMenuScript dev = Host.Add<devMenuScript>(Scenes.Canvas());
             Host.Add<TwitterPanelScript>(dev.PanelTwitter);
             Host.Add<RatePanelScript>(dev.PanelRate);
             Host.Add<BackHomeScript>(dev.PanelBackHome);
@@ -111,12 +110,10 @@ public class DevSceneTests : GameTest
     public void AvatarsUnlockByBestScoreGamesPlayedOrFriends()
     {
         Register();
-        PlayerPrefs.SetInt("CompletedTutorial", 1);
         PlayerPrefs.SetInt("BestScoreAt1", 60001);
         PlayerPrefs.SetInt("nbgames", 100);
         PlayerPrefs.SetInt("frndcount", 3);
-        Host.Load("Menu");
-        Host.Load("theDev");
+        Launch("theDev");
         foreach (GameObject panel in new[] { Dev.PanelUnlockWithScore, Dev.PanelUnlockWithGames, Dev.PanelUnlockWithFriends })
             panel.SetActive(true);
         Host.Frame();

@@ -43,6 +43,16 @@ public abstract class GameTest
         PlayerPrefs.SetInt("CompletedTutorial", completedTutorial);
     }
 
+    // A later launch (the tutorial done): the game boots in the menu, then the scene loads.
+    protected static void Launch(string scene)
+    {
+        PlayerPrefs.SetInt("CompletedTutorial", 1);
+        Host.Load("Menu");
+        Host.Load(scene);
+    }
+
+    protected static void Play() => GameObject.Find("Canvas").GetComponent<InGameMenu>().ClickPlay();
+
     protected static void Seconds(float seconds) => Host.Frames((int)System.Math.Round(seconds / 0.05f), 0.05f);
 
     protected static void Click()

@@ -76,9 +76,7 @@ public class LevelTests : GameTest
     public void TheInGameMenuStartsPausedPlaysPausesRecalibratesAndHidesAtTheEnd()
     {
         Levels.Register<StaticGyroCamera>("theField", level => level.TimeInSec = 5);
-        PlayerPrefs.SetInt("CompletedTutorial", 1);
-        Host.Load("Menu");
-        Host.Load("theField");
+        Launch("theField");
         Assert.True(Root.gamePaused);
         Assert.Equal(0f, Time.timeScale);
         Assert.True(InGame.BtnPlay.gameObject.activeSelf);
@@ -112,9 +110,7 @@ public class LevelTests : GameTest
     {
         StaticGyroCamera level = null;
         Levels.Register<StaticGyroCamera>("theField", l => { l.TimeInSec = 10; level = l; });
-        PlayerPrefs.SetInt("CompletedTutorial", 1);
-        Host.Load("Menu");
-        Host.Load("theField");
+        Launch("theField");
         InGame.ClickPlay();
         Seconds(3);
         Assert.Equal("7", level.TxtTimeLeft.text);
@@ -140,9 +136,7 @@ public class LevelTests : GameTest
             launcher.gameObject.tag = "Launcher";
             launcher.transform.position = new Vector3(0, 0, 30);
         });
-        PlayerPrefs.SetInt("CompletedTutorial", 1);
-        Host.Load("Menu");
-        Host.Load("ClayTraining");
+        Launch("ClayTraining");
         InGame.ClickPlay();
         Seconds(1.9f);
         Assert.Null(launcher.HookedA);

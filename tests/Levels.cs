@@ -13,9 +13,7 @@ public static class Levels
     public static T Build<T>() where T : MonoBehaviour
     {
         GameObject cam = Scenes.MainCamera(new Vector3(0, 2, 0));
-        GameObject canvas = Host.Make("Canvas", null, true);
-        canvas.AddComponent<Canvas>();
-        InGameMenu menu = Host.Add<InGameMenu>(canvas);
+        InGameMenu menu = Host.Add<InGameMenu>(Scenes.Canvas());
         GameObject env = Host.Make("GEnv");
         T level = env.AddComponent<T>();
         typeof(T).GetField("MainCamera")?.SetValue(level, cam.GetComponent<Camera>());

@@ -18,14 +18,6 @@ public class RangeTests : GameTest
         return rb;
     }
 
-    private static void Enter(string scene)
-    {
-        PlayerPrefs.SetInt("CompletedTutorial", 1);
-        Host.Load("Menu");
-        Host.Load(scene);
-        GameObject.Find("Canvas").GetComponent<InGameMenu>().ClickPlay();
-    }
-
     private static void Aim(float x) => Host.Mouse(x, 0, false);
 
     [Fact]
@@ -41,7 +33,8 @@ public class RangeTests : GameTest
             left = Block("Left", range.transform, 0);
             right = Block("Right", range.transform, 12);
         });
-        Enter("theRange");
+        Launch("theRange");
+        Play();
         Seconds(0.5f);
         Assert.True(left.Up && right.Up);
         Assert.Equal(2f, left.Hooked.transform.position.y, 2);
@@ -93,7 +86,8 @@ public class RangeTests : GameTest
             wheels.AddComponent<BoxCollider>();
             wheels.transform.position = new Vector3(0, 0, 0);
         });
-        Enter("theHill");
+        Launch("theHill");
+        Play();
         Assert.Null(GameObject.Find("A"));
         GameObject wheels = GameObject.Find("WagonWheelsFront");
         wheels.transform.position = new Vector3(0, 0, 5);

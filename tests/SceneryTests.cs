@@ -16,9 +16,7 @@ public class SceneryTests : GameTest
     private static void Enter(System.Action build)
     {
         Host.RegisterScene("scenery", () => { Scenes.MainCamera(Vector3.zero); build(); });
-        PlayerPrefs.SetInt("CompletedTutorial", 1);
-        Host.Load("Menu");
-        Host.Load("scenery");
+        Launch("scenery");
     }
 
     [Fact]

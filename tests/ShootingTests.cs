@@ -6,10 +6,8 @@ public class ShootingTests : GameTest
 {
     private TapScreen Enter(string scene)
     {
-        PlayerPrefs.SetInt("CompletedTutorial", 1);
-        Host.Load("Menu");
-        Host.Load(scene);
-        GameObject.Find("Canvas").GetComponent<InGameMenu>().ClickPlay();
+        Launch(scene);
+        Play();
         Host.Frame();
         return GameObject.Find("GEnv").GetComponent<TapScreen>();
     }

@@ -14,7 +14,7 @@ public class SkeletonTests : GameTest
         });
         Host.RegisterScene("theMine", () =>
         {
-            Host.Add<InGameMenu>(Host.Make("Canvas", null, true));
+            Host.Add<InGameMenu>(Scenes.Canvas());
             GameObject env = Host.Make("GEnv");
             env.AddComponent<FreeMoveScript>();
             TapScreen tap = Host.Add<TapScreen>(env);
@@ -48,21 +48,14 @@ public class SkeletonTests : GameTest
         part.lethalPart = lethal;
     }
 
-    private static void Enter()
-    {
-        PlayerPrefs.SetInt("CompletedTutorial", 1);
-        Host.Load("Menu");
-        Host.Load("theMine");
-        GameObject.Find("Canvas").GetComponent<InGameMenu>().ClickPlay();
-    }
-
     private static FreeMoveScript Player => GameObject.Find("GEnv").GetComponent<FreeMoveScript>();
 
     [Fact]
     public void ASkeletonThrowsItsSpearChasesAndBitesTheHealthAwayAndTheLevelEnds()
     {
         Register(12);
-        Enter();
+        Launch("theMine");
+        Play();
         Transform skeleton = GameObject.Find("Skeleton").transform;
         Assert.True(skeleton.GetComponent<Animator>().GetBool("ThrowLance"));
         Seconds(2);
@@ -81,7 +74,8 @@ public class SkeletonTests : GameTest
     public void HitsTakeTheSkeletonsLifeAndAHeadShotKillsIt()
     {
         Register(40);
-        Enter();
+        Launch("theMine");
+        Play();
         GameObject viseur = GameObject.Find("GEnv").GetComponent<TapScreen>().Viseur;
         Click();
         Assert.Equal(50, Root.score);

@@ -45,10 +45,8 @@ public class WagonTests : GameTest
             Gate<UnloadGameObject>("UnloadRocks", 45).scenePartName = "Rocks";
             Gate<LevelEndScript>("End", 60);
         });
-        PlayerPrefs.SetInt("CompletedTutorial", 1);
-        Host.Load("Menu");
-        Host.Load("theHill");
-        GameObject.Find("Canvas").GetComponent<InGameMenu>().ClickPlay();
+        Launch("theHill");
+        Play();
         Transform wagon = GameObject.Find("Wagon").transform;
 
         Seconds(1);
