@@ -43,7 +43,7 @@ public class InGameMenu : MonoBehaviour
 
 		txtScore.gameObject.SetActive(false);
 		
-		GameObject comboTxt = GameObject.Find("txtCombo");
+		GameObject comboTxt = GameObject.Find("txtCombo(Clone)");
 		if(comboTxt != null)
 			comboTxt.gameObject.SetActive(false); //txtCombo
 	}

@@ -48,7 +48,7 @@ public class MenuScript : MonoBehaviour {
 	private float touchPrevX;
 	private float touchTotalSwipeX;
 
-	private float prev_time;
+	private static float prev_time;
 
 	/// <summary>
 	/// GetComponentsInChildren includes LVLSView's own RectTransform, so it is skipped; Destroy is
@@ -292,10 +292,11 @@ public class MenuScript : MonoBehaviour {
 	}
 
 	private void Update(){
-		// Delta is taken from Time.time rather than Time.deltaTime; the first frame's delta is the
-		// full time since startup because prev_time starts at 0.
-		float delta_time = Time.time - this.prev_time;
-		this.prev_time = Time.time;
+		// Delta is taken from Time.time rather than Time.deltaTime; prev_time is static, so the first
+		// Menu frame counts the time since startup and a later Menu only the time since the last
+		// Menu frame.
+		float delta_time = Time.time - prev_time;
+		prev_time = Time.time;
 
 		timeCheckInternet -=delta_time;
 		// Polling interval: first check after 3 s, then every 30 s while connected and every 5 s

@@ -84,4 +84,23 @@ public class GemTests : GameTest
         Assert.False(Menu.NoGemPanel.activeSelf);
         Assert.Equal("Menu", Scene);
     }
+
+    [Fact]
+    public void TheCountdownGoesOnThroughALevelWithoutCountingTheMenuTimeTwice()
+    {
+        Levels.Register<StaticGyroCamera>("theRange", level => level.TimeInSec = 60);
+        PlayerPrefs.SetInt("GNbGem", 3);
+        PlayerPrefs.SetInt("CompletedTutorial", 1);
+        Host.Load("Menu");
+        GameTest.Seconds(100);
+        Host.Frame();
+        Assert.Equal("+1 (08:20)", NextGem);
+        Menu.ClickStartBtn();
+        Host.Frame();
+        Play();
+        GameTest.Seconds(30);
+        Host.Load("Menu");
+        Host.Frame();
+        Assert.Equal("+1 (07:50)", NextGem);
+    }
 }

@@ -106,6 +106,24 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void AComboJustBeforeTheEndIsNotLeftOnTheEndScreen()
+    {
+        Levels.Register<StaticGyroCamera>("theRange", level =>
+        {
+            level.TimeInSec = 2;
+            for (int i = 0; i < 3; i++) Levels.Target("board" + i, new Vector3(0.4f, 2, 20 + 5 * i));
+        });
+        Launch("theRange");
+        InGame.ClickPlay();
+        Seconds(1.5f);
+        for (int i = 0; i < 3; i++) Click();
+        Text combo = GameObject.Find("Canvas").GetComponentsInChildren<Text>().Single(t => t.text == "x3");
+        Seconds(1);
+        Assert.NotNull(GameObject.Find("PanelLvlEnd(Clone)"));
+        Assert.False(combo.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
     public void TheClockCountsDownTurnsRedUnderSixSecondsAndEndsTheLevel()
     {
         StaticGyroCamera level = null;

@@ -129,6 +129,11 @@ namespace UnityEngine
             SceneManager.active = string.Empty;
             OpenedFromLink = null;
             com.shephertz.app42.paas.sdk.csharp.App42Backend.DropPending();
+            // The next launch is a new process: the static fields of the game's scripts start over.
+            foreach (Type t in typeof(Host).Assembly.GetTypes())
+                if (t.Namespace == null && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.ContainsGenericParameters)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
         }
 
         // Quit, then forget everything: saved data, back end, scenes, prefabs and logs.
