@@ -12,6 +12,15 @@ public class ShootingTests : GameTest
         return GameObject.Find("GEnv").GetComponent<TapScreen>();
     }
 
+    private static void Tap()
+    {
+        Host.Touches(new Touch { fingerId = 0, phase = TouchPhase.Began });
+        Host.Frame();
+        Host.Touches(new Touch { fingerId = 0, phase = TouchPhase.Ended });
+        Host.Frame();
+        Host.Touches();
+    }
+
     private static Text Combo => GameObject.Find("Canvas").transform.Find("txtCombo(Clone)").GetComponent<Text>();
 
     [Fact]
@@ -63,11 +72,30 @@ public class ShootingTests : GameTest
         Assert.Equal(10, Root.score);
 
         Host.Touches();
+        Host.Frame();
         Host.PointerOverUI(true);
         Click();
         Assert.Equal(10, Root.score);
         Host.PointerOverUI(false);
         Click();
+        Assert.Equal(30, Root.score);
+    }
+
+    [Fact]
+    public void ATapShootsInAWagonLevelUnlessItIsOverTheUI()
+    {
+        GameObject centre = null;
+        Levels.Register<GyroCamera>("wagonShooting", level =>
+            centre = Levels.Target("centre", new Vector3(0, 7, 20), "Target", Host.Make<TargetScript>("Group").transform));
+        Launch("wagonShooting");
+        centre.SetActive(true);
+        Play();
+        Host.Frame();
+        Host.PointerOverUI(true);
+        Tap();
+        Assert.Equal(0, Root.score);
+        Host.PointerOverUI(false);
+        Tap();
         Assert.Equal(30, Root.score);
     }
 

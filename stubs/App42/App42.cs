@@ -1,6 +1,7 @@
 // Stand-in for the App42 back-end SDK (com.shephertz.app42.paas.sdk.csharp): one in-memory back
-// end for users, JSON documents and scores behind App42API.Build…Service(). Answers come on a later
-// frame, from a dispatcher object kept across scenes, as answers from the network would.
+// end for users, JSON documents and scores behind App42API.Build…Service(). A request's work is
+// done at once; its answer comes on a later frame, from a dispatcher object kept across scenes, as
+// answers from the network would.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -73,12 +74,15 @@ namespace com.shephertz.app42.paas.sdk.csharp
                 dispatcher = go.AddComponent<App42Dispatcher>();
                 UnityEngine.Object.DontDestroyOnLoad(go);
             }
+            // The work is done when the request arrives; only the answer waits for a later frame.
+            object response = null;
+            App42Exception error = null;
+            try { response = work(); }
+            catch (App42Exception e) { error = e; }
             pending.Add((Time.frameCount, () =>
             {
-                object response;
-                try { response = work(); }
-                catch (App42Exception e) { callBack.OnException(e); return; }
-                callBack.OnSuccess(response);
+                if (error != null) callBack.OnException(error);
+                else callBack.OnSuccess(response);
             }));
         }
 

@@ -93,7 +93,11 @@ namespace UnityEngine
         {
             if (down) Input.held.Add(key); else Input.held.Remove(key);
         }
-        public static void Touches(params Touch[] touches) => Input.currentTouches = touches;
+        public static void Touches(params Touch[] touches)
+        {
+            Input.currentTouches = touches;
+            if (touches.Length > 0) Input.mousePosition = new Vector3(touches[0].position.x, touches[0].position.y, 0);
+        }
         public static void Gyro(Quaternion attitude)
         {
             Input.gyro.present = true;

@@ -58,7 +58,9 @@ namespace UnityEngine
         public static int touchCount => currentTouches.Length;
         public static Touch GetTouch(int i) => currentTouches[i];
 
-        private static bool Now(string k) => held.Contains(k);
+        // As in Unity, the first touch is also the left mouse button, held until the touch ends.
+        private static bool Touching => currentTouches.Length > 0 && currentTouches[0].phase != TouchPhase.Ended && currentTouches[0].phase != TouchPhase.Canceled;
+        private static bool Now(string k) => held.Contains(k) || (k == "mouse0" && Touching);
         private static bool Before(string k) => heldBefore.Contains(k);
         public static bool GetMouseButton(int b) => Now("mouse" + b);
         public static bool GetMouseButtonDown(int b) => Now("mouse" + b) && !Before("mouse" + b);
@@ -73,6 +75,7 @@ namespace UnityEngine
         {
             heldBefore.Clear();
             heldBefore.UnionWith(held);
+            if (Touching) heldBefore.Add("mouse0");
         }
         internal static void Reset()
         {
