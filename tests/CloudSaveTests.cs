@@ -32,20 +32,10 @@ public class CloudSaveTests : GameTest
     [Fact]
     public void AFirstScoreReachesTheRecordWhenTheGameQuitsRightAfterTheLevel()
     {
-        Levels.Register<StaticGyroCamera>("theRange", level =>
-        {
-            level.TimeInSec = 2;
-            Levels.Target("board", new Vector3(0.4f, 2, 20));
-        });
         PlayerPrefs.SetInt("GNbGem", 5);
         SaveRecord("{\"uid\":\"walker\",\"friends\":[],\"Scores\":[]}");
         SignIn("walker");
-        Root.LVL.loadLevelNB(0);
-        Host.Frame();
-        Play();
-        Click();
-        Seconds(2.5f);
-        GameObject.Find("PanelLvlEnd(Clone)").GetComponent<PanelEndLvl>().BtnMenu();
+        PlayLevelZeroForTenPoints().BtnMenu();
         Host.Frames(4);
         Assert.Equal("Menu", Scene);
         Host.Quit();

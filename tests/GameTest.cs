@@ -53,6 +53,22 @@ public abstract class GameTest
 
     protected static void Play() => GameObject.Find("Canvas").GetComponent<InGameMenu>().ClickPlay();
 
+    // Level 0 of the server's list, played to its end with one hit for 10 points; its end panel.
+    protected static PanelEndLvl PlayLevelZeroForTenPoints()
+    {
+        Levels.Register<StaticGyroCamera>("theRange", level =>
+        {
+            level.TimeInSec = 2;
+            Levels.Target("board", new Vector3(0.4f, 2, 20));
+        });
+        Root.LVL.loadLevelNB(0);
+        Host.Frame();
+        Play();
+        Click();
+        Seconds(2.5f);
+        return GameObject.Find("PanelLvlEnd(Clone)").GetComponent<PanelEndLvl>();
+    }
+
     protected static void Seconds(float seconds) => Host.Frames((int)System.Math.Round(seconds / 0.05f), 0.05f);
 
     protected static void Click()

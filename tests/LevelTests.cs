@@ -11,20 +11,10 @@ public class LevelTests : GameTest
     [Fact]
     public void ALevelEndShowsTheScoreSavesABetterOneAndReadsBackTheWorldRank()
     {
-        Levels.Register<StaticGyroCamera>("theRange", level =>
-        {
-            level.TimeInSec = 2;
-            Levels.Target("board", new Vector3(0.4f, 2, 20));
-        });
         new ScoreBoardService().SaveUserScore("lvl0", "rider", 50, new Ignore());
         PlayerPrefs.SetInt("GNbGem", 5);
         SignIn("walker");
-        Root.LVL.loadLevelNB(0);
-        Host.Frame();
-        InGame.ClickPlay();
-        Click();
-        Seconds(2.5f);
-        PanelEndLvl end = GameObject.Find("PanelLvlEnd(Clone)").GetComponent<PanelEndLvl>();
+        PanelEndLvl end = PlayLevelZeroForTenPoints();
         Assert.Equal("10 " + Root.TLN.getTextFor(73), end.tScore.text);
         Assert.Equal("Lvl 0", end.tLvl.text);
 
