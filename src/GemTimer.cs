@@ -300,10 +300,10 @@ public class GemTimer : MonoBehaviour {
 				{
 					var httpStatusCode = ((HttpWebResponse)webResponse).StatusCode;
 					var response = reader.ReadToEnd();
+                    DecTimeSinceBackInApp = Time.unscaledTime;
 					if (httpStatusCode == HttpStatusCode.OK) {
 						setGvarsCur (response);
 					}
-                    DecTimeSinceBackInApp = Time.unscaledTime;
                 }
 			}
 		}

@@ -112,12 +112,12 @@ public class LauncherBlock : MonoBehaviour
 			if(!Up)
 			{
 				// The lever rises at 400°/s and falls at 150°/s. Reaching the top throws the
-				// target.
+				// target; PutDown sets Up only when it lowers the lever, so the first snap to 0
+				// leaves it at rest and ready to re-arm.
 				angle += Time.deltaTime*400f;
 				if(angle >= toAngle)
 				{
 					angle = toAngle;
-					Up=true; 
 					PutDown();
 				}
 			}else

@@ -93,8 +93,9 @@ public class MenuScript : MonoBehaviour {
 		nLVLlast.transform.localScale = Vector3.one;
 		nLVLlast.transform.localPosition = new Vector3(SpaceBetweenPanel*(totalLvl+1),0,0);
 
-		// Clearing this stops Update from rebuilding the row again every frame.
-		waitingForLevelsList = false;
+		// Clearing this once levels are shown stops Update from rebuilding the row every frame; an
+		// empty list keeps it set, so Update rebuilds when levels arrive.
+		waitingForLevelsList = Singleton<GameRoot>.Instance.LVL.LevelList.Count == 0;
 	}
 
 	private void fillWithDefaultList(){
@@ -309,14 +310,13 @@ public class MenuScript : MonoBehaviour {
 			}else{
 				timeCheckInternet=5.0f;
 			}
-			// On regaining a connection, the server time is refreshed and the user
-			// re-authenticated.
+			// On regaining a connection, the server time is refreshed and a stored user
+			// re-authenticated once.
 			if(!Singleton<GameRoot>.Instance.NoInternet && oldNoInternet){
 				if(PlayerPrefs.GetString("User_UID")!=string.Empty){
 					Singleton<GameRoot>.Instance.USR.AuthenticateUser();
 				}
 				Singleton<GameRoot>.Instance.GT.refreshServerTime();
-				Singleton<GameRoot>.Instance.USR.AuthenticateUser();
 			}
 
 			// On losing the connection, the user is switched to offline play once, not on every

@@ -215,9 +215,9 @@ public class RangeTargets : MonoBehaviour
                             notAllZero = true;
                         }
 
-                        // Uses the earlier flag, so only the final block rerolls; with crossed as
-                        // the only allowed type this loop never ends.
-                        while (randT == 0 && !notAllZero && tmpnbB == tmpnt - 1)
+                        // Uses the earlier flag, so only the final block rerolls, and only when a type
+                        // other than crossed is allowed: with crossed alone the wave stays crossed.
+                        while (randT == 0 && !notAllZero && tmpnbB == tmpnt - 1 && (CanHaveSimpleTarget || CanHaveSuperTarget))
                         {
                             randT = RandTargetType();
                         }

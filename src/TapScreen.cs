@@ -108,7 +108,7 @@ public class TapScreen : MonoBehaviour {
         Combo_Mult = 1;
     }
 	/// <summary>
-	/// The pop-up shows 500 with nbSec as its multiplier, while the score gains nbSec * Combo_Mult.
+	/// The pop-up shows 500 with nbSec as its multiplier, and the score gains the 500 * nbSec shown.
 	/// </summary>
 	public void FinishTimedLevelWithSecsLeft(int nbSec)
 	{
@@ -122,7 +122,7 @@ public class TapScreen : MonoBehaviour {
         // The pop-up is placed 8 units in front of the camera, not at any target.
         nGo.transform.position = MainCamera.transform.position + MainCamera.transform.forward * 8f;
 		
-        Singleton<GameRoot>.Instance.score += nbSec*Combo_Mult;
+        Singleton<GameRoot>.Instance.score += 500*nbSec;
         uiPoints.text = Singleton<GameRoot>.Instance.score.ToString();
 	}
 

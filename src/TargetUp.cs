@@ -14,8 +14,7 @@ public class TargetUp : MonoBehaviour
     {
         if (nbTargetLeft >0 && Time.time > nextTarget)
         {
-            // The index counts every child, not just Targets, so a step that lands on a non-Target
-            // child activates nothing.
+            // The index counts only the Target children, so each step activates the next Target.
             int cTargetId=0;
             foreach (Transform child in transform.parent.transform)
             {
@@ -23,7 +22,7 @@ public class TargetUp : MonoBehaviour
                 {
                     child.gameObject.SetActive(true);
                 }
-                cTargetId++;
+                if (child.gameObject.tag == "Target") cTargetId++;
             }
             nextTargetId++;
             nbTargetLeft--;
@@ -34,8 +33,7 @@ public class TargetUp : MonoBehaviour
 
     void OnTriggerEnter(Collider gameCollider)
     {
-        // One-by-one mode reacts to any collider and shows the first child, but only if that child
-        // is a Target.
+        // One-by-one mode reacts to any collider and shows the first Target child.
         if (!this.GetComponentInParent<TargetScript>().TargetPopUpOneByOneAfterHit)
         {
             if (this.GetComponentInParent<TargetScript>().TargetPopUpAtOnce)
@@ -72,7 +70,7 @@ public class TargetUp : MonoBehaviour
                 {
                     child.gameObject.SetActive(true);
                 }
-                cTargetId++;
+                if (child.gameObject.tag == "Target") cTargetId++;
             }
         }
     }

@@ -3,8 +3,8 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Turns the WASD keys into GameRoot joystick values and passes them to the character each physics
-/// step.
+/// Turns the WASD keys into GameRoot joystick values and passes them to the character each frame,
+/// so no key release is missed in a frame without a physics step.
 /// </summary>
 public class ThirdPersonUserControl : MonoBehaviour
 {
@@ -17,11 +17,11 @@ public class ThirdPersonUserControl : MonoBehaviour
 		m_Character = GetComponent<ThirdPersonController>();
 	}
 	
-	private void FixedUpdate()
+	private void Update()
 	{
 		// read inputs
 		float h = 0f;
-		// v is read before the keys below, so a key press reaches the character one step later.
+		// v is read before the keys below, so a key press reaches the character one frame later.
 		float v = Singleton<GameRoot>.Instance.JoystickV;
 		
 		

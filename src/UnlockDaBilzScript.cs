@@ -16,8 +16,8 @@ public class UnlockDaBilzScript : MonoBehaviour
     {
         // A missing key reads as 0, which keeps the character locked.
         int bestScore = PlayerPrefs.GetInt("BestScoreAt1");
-        // The unlock threshold is over 60000, while text 34 shown to players names 50 000.
-        if (bestScore > 60000)
+        // The unlock threshold is over 50000, as text 34 shown to players names 50 000.
+        if (bestScore > 50000)
         {
             tTitle.text = "Bilz";
             tSubA.text = Singleton<GameRoot>.Instance.TLN.getTextFor(33) + " Bilz";

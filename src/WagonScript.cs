@@ -108,9 +108,10 @@ public class WagonTypeScene : MonoBehaviour {
 
     protected void Update()
     {
-        // While the game is not paused, PlayWagonNoise is called every frame once 29 seconds have
-        // gone by since elapsed.
+        // While the game is not paused, PlayWagonNoise is called once 29 seconds have gone by
+        // since elapsed, which then restarts the interval.
         if (!Singleton<GameRoot>.Instance.gamePaused && Time.time - elapsed > 29) {
+            elapsed = Time.time;
             Singleton<GameRoot>.Instance.SND.PlayWagonNoise();
         }
 

@@ -107,10 +107,28 @@ public class DevSceneTests : GameTest
     }
 
     [Fact]
+    public void AKeyReleasedWhilePausedStopsTheWalk()
+    {
+        Register();
+        Launch("theDev");
+        Transform player = GameObject.Find("PlayerAvatar").transform;
+        Host.Key("w", true);
+        Seconds(0.5f);
+        Dev.ClickPause();
+        Host.Key("w", false);
+        Host.Frame();
+        Dev.ClickPlay();
+        Host.Frame();
+        Vector3 at = player.position;
+        Seconds(0.5f);
+        Assert.Equal(at, player.position);
+    }
+
+    [Fact]
     public void AvatarsUnlockByBestScoreGamesPlayedOrFriends()
     {
         Register();
-        PlayerPrefs.SetInt("BestScoreAt1", 60001);
+        PlayerPrefs.SetInt("BestScoreAt1", 50001);
         PlayerPrefs.SetInt("nbgames", 100);
         PlayerPrefs.SetInt("frndcount", 3);
         Launch("theDev");

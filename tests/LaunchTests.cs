@@ -65,4 +65,24 @@ public class LaunchTests : GameTest
         Assert.True(Menu.LVLSView.activeSelf);
         Assert.Equal("walker", PlayerPrefs.GetString("User_UID"));
     }
+
+    [Fact]
+    public void ARegainedConnectionSignsInAStoredUserAndLeavesAnyoneElseInTheMenu()
+    {
+        PlayerPrefs.SetInt("CompletedTutorial", 1);
+        Host.Load("Menu");
+        Online();
+        Seconds(8.5f);
+        Assert.False(Root.NoInternet);
+        Assert.False(Menu.AccountPanel.activeSelf);
+        Assert.True(Menu.LVLSView.activeSelf);
+
+        Host.Quit();
+        Offline();
+        StoredUser("walker");
+        Host.Load("Menu");
+        Online();
+        Seconds(8.5f);
+        Assert.True(Root.USR.isOnline());
+    }
 }

@@ -148,6 +148,7 @@ public class LevelTests : GameTest
         InGame.ClickPlay();
         Seconds(1.9f);
         Assert.Null(launcher.HookedA);
+        Assert.True(launcher.TargetIsReadyToReArm());
         Seconds(0.2f);
         GameObject clay = launcher.HookedA;
         Assert.NotNull(clay);

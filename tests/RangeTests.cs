@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -64,6 +65,26 @@ public class RangeTests : GameTest
     }
 
     [Fact]
+    public void ARangeOfCrossedTargetsOnlyArmsItsNextWave()
+    {
+        RangeBlock block = null;
+        Levels.Register<StaticGyroCamera>("theRange", level =>
+        {
+            level.TimeInSec = 300;
+            RangeTargets range = Host.Make<RangeTargets>("Range");
+            range.numberWaves = 3;
+            range.CanHaveCrossedTarget = true;
+            block = Block("Only", range.transform, 0);
+        });
+        Launch("theRange");
+        Play();
+        Seconds(0.5f);
+        Click();
+        Assert.True(Task.Run(() => Seconds(1)).Wait(10000));
+        Assert.Equal("TargetCrossed", block.Hooked.tag);
+    }
+
+    [Fact]
     public void TargetsPopUpWhenTheWagonPassesGoldShowsOnceAllAreDownAndTheyHideBehindIt()
     {
         GameObject gold = null;
@@ -104,5 +125,35 @@ public class RangeTests : GameTest
         wheels.transform.position = new Vector3(0, 0, 8);
         Seconds(0.1f);
         Assert.False(gold.activeSelf);
+    }
+
+    [Fact]
+    public void EveryTargetPopsUpWhenTheTriggerComesFirstAmongThem()
+    {
+        Levels.Register<StaticGyroCamera>("theHill", level =>
+        {
+            level.TimeInSec = 300;
+            TargetScript group = Host.Make<TargetScript>("Group");
+            TargetScript chain = Host.Make<TargetScript>("Chain");
+            chain.TargetPopUpOneByOneAfterHit = true;
+            foreach (TargetScript targets in new[] { group, chain })
+            {
+                GameObject up = Host.Make("Up", targets.transform);
+                up.AddComponent<TargetUp>();
+                up.AddComponent<BoxCollider>().isTrigger = true;
+                up.transform.position = new Vector3(0, 0, 5);
+            }
+            Levels.Target("A", new Vector3(-5, 2, 20), "Target", group.transform);
+            Levels.Target("B", new Vector3(5, 2, 30), "Target", group.transform);
+            Levels.Target("C", new Vector3(-5, 2, 40), "Target", chain.transform);
+            Host.Make("WagonWheelsFront").AddComponent<BoxCollider>();
+        });
+        Launch("theHill");
+        Play();
+        GameObject.Find("WagonWheelsFront").transform.position = new Vector3(0, 0, 5);
+        Seconds(0.5f);
+        Assert.NotNull(GameObject.Find("A"));
+        Assert.NotNull(GameObject.Find("B"));
+        Assert.NotNull(GameObject.Find("C"));
     }
 }
