@@ -21,6 +21,15 @@ public class RangeTests : GameTest
 
     private static void Aim(float x) => Host.Mouse(x, 0, false);
 
+    // A trigger under the group at z on the track, carrying the script T.
+    private static void Trigger<T>(string name, Transform group, float z) where T : Component
+    {
+        GameObject trigger = Host.Make(name, group);
+        trigger.AddComponent<T>();
+        trigger.AddComponent<BoxCollider>().isTrigger = true;
+        trigger.transform.position = new Vector3(0, 0, z);
+    }
+
     [Fact]
     public void WavesOfTargetsStandUpFallWhenHitAndTheRangeEndsAfterItsWaves()
     {
@@ -95,14 +104,8 @@ public class RangeTests : GameTest
             Levels.Target("A", new Vector3(0, 2, 20), "Target", group.transform);
             Levels.Target("B", new Vector3(0, 2, 30), "Target", group.transform);
             gold = Levels.Target("Gold", new Vector3(0, 2, 40), "TargetGold", group.transform);
-            GameObject up = Host.Make("Up", group.transform);
-            up.AddComponent<TargetUp>();
-            up.AddComponent<BoxCollider>().isTrigger = true;
-            up.transform.position = new Vector3(0, 0, 5);
-            GameObject down = Host.Make("Down", group.transform);
-            down.AddComponent<TargetDown>();
-            down.AddComponent<BoxCollider>().isTrigger = true;
-            down.transform.position = new Vector3(0, 0, 8);
+            Trigger<TargetUp>("Up", group.transform, 5);
+            Trigger<TargetDown>("Down", group.transform, 8);
             GameObject wheels = Host.Make("WagonWheelsFront");
             wheels.AddComponent<BoxCollider>();
             wheels.transform.position = new Vector3(0, 0, 0);
@@ -136,13 +139,8 @@ public class RangeTests : GameTest
             TargetScript group = Host.Make<TargetScript>("Group");
             TargetScript chain = Host.Make<TargetScript>("Chain");
             chain.TargetPopUpOneByOneAfterHit = true;
-            foreach (TargetScript targets in new[] { group, chain })
-            {
-                GameObject up = Host.Make("Up", targets.transform);
-                up.AddComponent<TargetUp>();
-                up.AddComponent<BoxCollider>().isTrigger = true;
-                up.transform.position = new Vector3(0, 0, 5);
-            }
+            Trigger<TargetUp>("Up", group.transform, 5);
+            Trigger<TargetUp>("Up", chain.transform, 5);
             Levels.Target("A", new Vector3(-5, 2, 20), "Target", group.transform);
             Levels.Target("B", new Vector3(5, 2, 30), "Target", group.transform);
             Levels.Target("C", new Vector3(-5, 2, 40), "Target", chain.transform);
