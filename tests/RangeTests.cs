@@ -89,6 +89,7 @@ public class RangeTests : GameTest
         Play();
         Seconds(0.5f);
         Click();
+        // The frames run aside, so an endless reroll fails the test instead of hanging the run.
         Assert.True(Task.Run(() => Seconds(1)).Wait(10000));
         Assert.Equal("TargetCrossed", block.Hooked.tag);
     }
