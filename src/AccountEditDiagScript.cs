@@ -16,12 +16,12 @@ public class AccountEditDiagScript : MonoBehaviour
 
     private void Awake()
     {
-        tTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(9);
-        tOldPass.text = Singleton<GameRoot>.Instance.TLN.getTextFor(11);
-        tNewPass.text = Singleton<GameRoot>.Instance.TLN.getTextFor(10);
-        BtnUpdate.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(16);
-        BtnCancel.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(15);
-        BtnLogOut.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(8);
+        tTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_EDITACCOUNT);
+        tOldPass.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_OLDPASSWORD);
+        tNewPass.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_NEWPASSWORD);
+        BtnUpdate.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_UPDATE);
+        BtnCancel.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_CANCEL);
+        BtnLogOut.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_LOGOUT);
         tTitle.text = Singleton<GameRoot>.Instance.USR.getUserNickName();
         ifOldPass.text = string.Empty;
         ifNewPass.text = string.Empty;
@@ -57,11 +57,11 @@ public class AccountEditDiagScript : MonoBehaviour
         GameAnalyticsSDK.GameAnalytics.NewDesignEvent("UpdateAccount");
         if (ifNewPass.text.Length < 6)
         {
-            ShowError(Singleton<GameRoot>.Instance.TLN.getTextFor(65));
+            ShowError(Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_ERROR_PASSMUSTBELONGER));
         }
         else if (ifOldPass.text != PlayerPrefs.GetString("User_Pass"))
         {
-            ShowError(Singleton<GameRoot>.Instance.TLN.getTextFor(67));
+            ShowError(Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_ERROR_EMAILPASSWRONG));
         }
         else
         {

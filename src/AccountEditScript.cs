@@ -21,17 +21,17 @@ public class AccountEditScript : MonoBehaviour
 
     private void Awake()
     {
-        tTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(9);
-        tName.text = Singleton<GameRoot>.Instance.TLN.getTextFor(0);
-        tMail.text = Singleton<GameRoot>.Instance.TLN.getTextFor(6);
-        tOldPass.text = Singleton<GameRoot>.Instance.TLN.getTextFor(11);
-        tNewPass.text = Singleton<GameRoot>.Instance.TLN.getTextFor(10);
-        tPassUse.text = Singleton<GameRoot>.Instance.TLN.getTextFor(14);
-        TogMale.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(12);
-        TogFemale.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(13);
-        BtnUpdate.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(16);
-        BtnCancel.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(15);
-        BtnLogOut.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(8);
+        tTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_EDITACCOUNT);
+        tName.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_NAME);
+        tMail.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_MAIL);
+        tOldPass.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_OLDPASSWORD);
+        tNewPass.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_NEWPASSWORD);
+        tPassUse.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_LEAVEBLANKPASS);
+        TogMale.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_MALE);
+        TogFemale.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_FEMALE);
+        BtnUpdate.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_UPDATE);
+        BtnCancel.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_CANCEL);
+        BtnLogOut.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_LOGOUT);
         ifName.text = Singleton<GameRoot>.Instance.USR.getUserNickName();
         if (((Singleton<GameRoot>.Instance.USR.usr.email.Length > 11) && (Singleton<GameRoot>.Instance.USR.usr.email.Substring(Singleton<GameRoot>.Instance.USR.usr.email.Length - 11, 11) == "@nomail.com")))
         {

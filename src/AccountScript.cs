@@ -24,16 +24,16 @@ public class AccountScript : MonoBehaviour
 
     private void Awake()
     {
-        tTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(48);
-        tName.text = Singleton<GameRoot>.Instance.TLN.getTextFor(0);
-        tMail.text = Singleton<GameRoot>.Instance.TLN.getTextFor(6);
-        tPass.text = Singleton<GameRoot>.Instance.TLN.getTextFor(7);
-        tAlready.text = Singleton<GameRoot>.Instance.TLN.getTextFor(49);
-        tMailUse.text = Singleton<GameRoot>.Instance.TLN.getTextFor(17);
-        TogMale.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(12);
-        TogFemale.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(13);
-        BtnValidate.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(3);
-        BtnSwitch.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(18);
+        tTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_CREATEACCOUNT);
+        tName.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_NAME);
+        tMail.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_MAIL);
+        tPass.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_PASSWORD);
+        tAlready.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_ALREADYHAVEACCOUNT);
+        tMailUse.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_MAILONLYLOGIN);
+        TogMale.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_MALE);
+        TogFemale.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_FEMALE);
+        BtnValidate.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_SIGNUP);
+        BtnSwitch.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_SIGNIN);
         isRegisterMode = true;
         ifName.text = string.Empty;
         ifMail.text = string.Empty;
@@ -46,30 +46,30 @@ public class AccountScript : MonoBehaviour
     private void SwitchToSignIn()
     {
         GameAnalyticsSDK.GameAnalytics.NewDesignEvent("AccSignInView");
-        BtnValidate.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(18);
-        BtnSwitch.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(3);
-        tTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(20);
+        BtnValidate.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_SIGNIN);
+        BtnSwitch.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_SIGNUP);
+        tTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_WELCOMEBACK);
         tName.gameObject.SetActive(false);
         ifName.gameObject.SetActive(false);
         TogMale.gameObject.SetActive(false);
         TogFemale.gameObject.SetActive(false);
         tMailUse.gameObject.SetActive(false);
-        tAlready.text = Singleton<GameRoot>.Instance.TLN.getTextFor(19);
+        tAlready.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_DONTHAVEACCOUNT);
         isRegisterMode = false;
     }
 
     private void SwitchToSignUp()
     {
         GameAnalyticsSDK.GameAnalytics.NewDesignEvent("AccSignUpView");
-        BtnValidate.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(3);
-        BtnSwitch.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(18);
-        tTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(48);
+        BtnValidate.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_SIGNUP);
+        BtnSwitch.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_SIGNIN);
+        tTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_CREATEACCOUNT);
         tName.gameObject.SetActive(true);
         ifName.gameObject.SetActive(true);
         TogMale.gameObject.SetActive(true);
         TogFemale.gameObject.SetActive(true);
         tMailUse.gameObject.SetActive(true);
-        tAlready.text = Singleton<GameRoot>.Instance.TLN.getTextFor(49);
+        tAlready.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_ALREADYHAVEACCOUNT);
         isRegisterMode = true;
     }
 
@@ -95,15 +95,15 @@ public class AccountScript : MonoBehaviour
             }
             else if (ifName.text.Length <= 3)
             {
-                ShowError(Singleton<GameRoot>.Instance.TLN.getTextFor(64));
+                ShowError(Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_ERROR_NAMEMUSTBELONGER));
             }
             else if (ifPass.text.Length < 6)
             {
-                ShowError(Singleton<GameRoot>.Instance.TLN.getTextFor(65));
+                ShowError(Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_ERROR_PASSMUSTBELONGER));
             }
             else if (ifMail.text == string.Empty)
             {
-                ShowError(Singleton<GameRoot>.Instance.TLN.getTextFor(66));
+                ShowError(Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_ERROR_MAILINVALID));
             }
         }
         else

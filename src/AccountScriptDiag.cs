@@ -63,10 +63,10 @@ public class AccountScriptDiag : MonoBehaviour
     {
         if (!answeredNewInTown)
         {
-            tTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(74) + "...";
-            tSubTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(75);
-            BtnYes.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(77) + " !";
-            BtnNo.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(76) + " ...";
+            tTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_WELCOME) + "...";
+            tSubTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_NEWHERE);
+            BtnYes.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_YES) + " !";
+            BtnNo.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_NO) + " ...";
             ifName.gameObject.SetActive(false);
             ifPass.gameObject.SetActive(false);
             BtnSwitch.gameObject.SetActive(false);
@@ -78,7 +78,7 @@ public class AccountScriptDiag : MonoBehaviour
             if (waiting)
             {
                 tTitle.text = string.Empty + tmpName + "...";
-                tSubTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(84) + "...";
+                tSubTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_LETMESEE) + "...";
                 ifName.gameObject.SetActive(false);
                 ifPass.gameObject.SetActive(false);
                 BtnSwitch.gameObject.SetActive(false);
@@ -90,11 +90,11 @@ public class AccountScriptDiag : MonoBehaviour
                 if ((answeredNewInTown) && ((!gaveName) || (tmpName.Length == 0)))
                 {
                     ifPass.text = string.Empty;
-                    tTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(78) + "...";
-                    tSubTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(79);
-                    BtnYes.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(81);
+                    tTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_OH) + "...";
+                    tSubTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_WHATSYOURNAME);
+                    BtnYes.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_NEXT);
                     BtnYes.gameObject.SetActive(true);
-                    BtnNo.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(80);
+                    BtnNo.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_BACK);
                     BtnNo.gameObject.SetActive(true);
                     ifName.gameObject.SetActive(true);
                     ifPass.gameObject.SetActive(false);
@@ -107,21 +107,21 @@ public class AccountScriptDiag : MonoBehaviour
                         tTitle.text = string.Empty + tmpName + "...";
                         if (isNewInTown)
                         {
-                            tSubTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(83);
+                            tSubTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_CHOSEPASSWORD);
                             BtnNo.GetComponentInChildren<Text>().text = "Later";
                             BtnNo.gameObject.SetActive(false);
-                            BtnSwitch.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(85);
+                            BtnSwitch.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_OHWAITIAMNEW);
                             BtnSwitch.gameObject.SetActive(false);
                         }
                         else
                         {
-                            BtnNo.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(80);
-                            tSubTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(82);
+                            BtnNo.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_BACK);
+                            tSubTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_VERIFYPASSWORD);
                             BtnNo.gameObject.SetActive(true);
-                            BtnSwitch.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(85);
+                            BtnSwitch.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_OHWAITIAMNEW);
                             BtnSwitch.gameObject.SetActive(true);
                         }
-                        BtnYes.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(81);
+                        BtnYes.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_NEXT);
                         BtnYes.gameObject.SetActive(true);
                         ifName.gameObject.SetActive(false);
                         ifPass.gameObject.SetActive(true);
@@ -144,7 +144,7 @@ public class AccountScriptDiag : MonoBehaviour
             {
                 if (ifName.text.Length <= 3)
                 {
-                    ShowError(Singleton<GameRoot>.Instance.TLN.getTextFor(64));
+                    ShowError(Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_ERROR_NAMEMUSTBELONGER));
                 }
                 else
                 {
@@ -171,7 +171,7 @@ public class AccountScriptDiag : MonoBehaviour
                     {
                         if (ifPass.text.Length < 6)
                         {
-                            ShowError(Singleton<GameRoot>.Instance.TLN.getTextFor(65));
+                            ShowError(Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_ERROR_PASSMUSTBELONGER));
                         }
                         else
                         {

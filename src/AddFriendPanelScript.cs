@@ -18,11 +18,11 @@ public class AddFriendPanelScript : MonoBehaviour
 
     private void Awake()
     {
-        tTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(50);
-        tByMail.text = Singleton<GameRoot>.Instance.TLN.getTextFor(52);
-        tOr.text = Singleton<GameRoot>.Instance.TLN.getTextFor(54);
-        tGiveLink.text = Singleton<GameRoot>.Instance.TLN.getTextFor(51);
-        BtnCancel.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(53);
+        tTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_ADDFRIEND);
+        tByMail.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_BYEMAIL);
+        tOr.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_OR);
+        tGiveLink.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_SHARELINK);
+        BtnCancel.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_DONE);
         ifLink.text = Singleton<GameRoot>.Instance.USR.getInviteKey();
         animGreen = false;
         animRed = false;

@@ -8,6 +8,6 @@ public class BackHomeScript : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        Title.text = Singleton<GameRoot>.Instance.TLN.getTextFor(61) + " ?";
+        Title.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_BACKTOTHEWILD) + " ?";
     }
 }

@@ -345,12 +345,12 @@ public class GameRoot : Singleton<GameRoot>{
             data.Add("$canonical_identifier", Instance.USR.getUserUID());
             data.Add("$content_type", "Invitation");
             data.Add("$exp_date", 0);
-            data.Add("message", Instance.TLN.getTextFor(43) + " !");
+            data.Add("message", Instance.TLN.getTextFor(TextLN_Index.TX_IAMUNBEATABLE) + " !");
 
             data.Add("$og_title",
-                Instance.TLN.getTextFor(41) + " " + Instance.USR.getUserNickName());
+                Instance.TLN.getTextFor(TextLN_Index.TX_PLAYWITH) + " " + Instance.USR.getUserNickName());
             data.Add("$og_description",
-                Instance.TLN.getTextFor(42) + " !");
+                Instance.TLN.getTextFor(TextLN_Index.TX_BEATMYSCOREIFYOUCAN) + " !");
             data.Add("$og_image_url",
                 "http://game-site.example/grs/GRS.png");
             // The keys "UNN" and "InvK" must match the keys read in CallbackWithParams.
@@ -359,7 +359,7 @@ public class GameRoot : Singleton<GameRoot>{
 
             List<string> tags = new List<string>();
             Branch.shareLink(data, tags,
-                Instance.TLN.getTextFor(43) + " !", "feature1", "1", string.Empty,
+                Instance.TLN.getTextFor(TextLN_Index.TX_IAMUNBEATABLE) + " !", "feature1", "1", string.Empty,
                 (url, error) =>
                 {
                 });

@@ -24,9 +24,9 @@ public class InGameMenu : MonoBehaviour
 		gameStarted = false;
 
 		if(txtInfoA != null)
-			txtInfoA.text = Singleton<GameRoot>.Instance.TLN.getTextFor(68);
+			txtInfoA.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_INFO_RECALIBRATE);
 		if(txtInfoB != null)
-			txtInfoB.text = Singleton<GameRoot>.Instance.TLN.getTextFor(69);
+			txtInfoB.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_INFO_START);
 	}
 	
 	public void HideInterface()

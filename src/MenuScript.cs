@@ -161,7 +161,7 @@ public class MenuScript : MonoBehaviour {
 	/// </summary>
 	private void PanelMenuStart(){
 		if(Singleton<GameRoot>.Instance!=null && Singleton<GameRoot>.Instance.TLN!=null){
-			BtnLoading.GetComponentInChildren<Text>().text=Singleton<GameRoot>.Instance.TLN.getTextFor(1);
+			BtnLoading.GetComponentInChildren<Text>().text=Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_LOADING);
 		}
 
 		// With no connection, all account panels are forced closed so the later overlay check

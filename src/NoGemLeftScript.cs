@@ -13,11 +13,11 @@ public class NoGemLeftScript : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 		// Texts are fetched once here; only the countdown line is refreshed afterwards.
-		tTitleLeft.text = Singleton<GameRoot>.Instance.TLN.getTextFor(70);//"You need some GEMS to play!"
-		tTitleRight.text= Singleton<GameRoot>.Instance.TLN.getTextFor(71);//"You can get some by..."
-		tOr.text= Singleton<GameRoot>.Instance.TLN.getTextFor(54);//"OR..."
-		BtnCancel.GetComponentInChildren<Text>().text= Singleton<GameRoot>.Instance.TLN.getTextFor(53);//"Cancel"
-		tbase_wait = Singleton<GameRoot>.Instance.TLN.getTextFor(72);//"Wait for the Canyon..."
+		tTitleLeft.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_NOGEM_LEFT);//"You need some GEMS to play!"
+		tTitleRight.text= Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_NOGEM_RIGHT);//"You can get some by..."
+		tOr.text= Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_OR);//"OR..."
+		BtnCancel.GetComponentInChildren<Text>().text= Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_DONE);//"Cancel"
+		tbase_wait = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_NOGEM_WAIT);//"Wait for the Canyon..."
 		// At 5 or more gems no countdown is appended.
 		if(Singleton<GameRoot>.Instance.GT.nbGem>=5){
 			tWait.text = tbase_wait+": ";

@@ -34,7 +34,7 @@ public class PanelEndLvl : MonoBehaviour {
         score = GameRoot.Instance.score;
         tLvl.text = GameRoot.Instance.LVL.GetLoadedLevelNameForDisplay();
 
-        tScore.text = string.Empty + score + " " + GameRoot.Instance.TLN.getTextFor(73);
+        tScore.text = string.Empty + score + " " + GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_POINTS);
         tName.text = GameRoot.Instance.USR.getUserNickName();
         tLoading.text = string.Empty;
     }

@@ -109,52 +109,52 @@ public class PanelLvlScript : MonoBehaviour
                 // A stored world rank of 0 (also the value of a missing key) means no rank yet.
                 if (PlayerPrefs.GetInt("wrldrnk" + lvlNb) == 0)
                 {
-                    TxtWorlRank.text = GameRoot.Instance.TLN.getTextFor(22) + ": --";
+                    TxtWorlRank.text = GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_WORLDRANK) + ": --";
                 }
 
                 else if (PlayerPrefs.GetInt("wrldrnk" + lvlNb) == 1)
                 {
-					TxtWorlRank.text = GameRoot.Instance.TLN.getTextFor(22) + ": " + PlayerPrefs.GetInt("wrldrnk" + lvlNb) + " " + GameRoot.Instance.TLN.getTextFor(58);
+					TxtWorlRank.text = GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_WORLDRANK) + ": " + PlayerPrefs.GetInt("wrldrnk" + lvlNb) + " " + GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_RANKST);
                 }
 
                 else if (PlayerPrefs.GetInt("wrldrnk" + lvlNb) == 2)
                 {
-					TxtWorlRank.text = GameRoot.Instance.TLN.getTextFor(22) + ": " + PlayerPrefs.GetInt("wrldrnk" + lvlNb) + " " + GameRoot.Instance.TLN.getTextFor(59);
+					TxtWorlRank.text = GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_WORLDRANK) + ": " + PlayerPrefs.GetInt("wrldrnk" + lvlNb) + " " + GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_RANKND);
                 }
 
                 else if (PlayerPrefs.GetInt("wrldrnk" + lvlNb) == 3)
                 {
-					TxtWorlRank.text = GameRoot.Instance.TLN.getTextFor(22) + ": " + PlayerPrefs.GetInt("wrldrnk" + lvlNb) + " " + GameRoot.Instance.TLN.getTextFor(60);
+					TxtWorlRank.text = GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_WORLDRANK) + ": " + PlayerPrefs.GetInt("wrldrnk" + lvlNb) + " " + GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_RANKRD);
                 }
 
                 else if (PlayerPrefs.GetInt("wrldrnk" + lvlNb) > 2)
                 {
-					TxtWorlRank.text = GameRoot.Instance.TLN.getTextFor(22) + ": " + PlayerPrefs.GetInt("wrldrnk" + lvlNb) + " " + GameRoot.Instance.TLN.getTextFor(44);
+					TxtWorlRank.text = GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_WORLDRANK) + ": " + PlayerPrefs.GetInt("wrldrnk" + lvlNb) + " " + GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_RANKTH);
                 }
 
                 if (myranking == 0)
                 {
-					TxtFriendsRank.text = GameRoot.Instance.TLN.getTextFor(23) + ": -- / " + maxfriends;
+					TxtFriendsRank.text = GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_FRIENDSRANK) + ": -- / " + maxfriends;
                 }
 
                 else if (maxfriends > 0)
                 {
-					TxtFriendsRank.text = GameRoot.Instance.TLN.getTextFor(23) + ": " + myranking + " / " + maxfriends;
+					TxtFriendsRank.text = GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_FRIENDSRANK) + ": " + myranking + " / " + maxfriends;
                 }
 
                 else
                 {
-					TxtFriendsRank.text = GameRoot.Instance.TLN.getTextFor(23) + ": " + myranking + " / --";
+					TxtFriendsRank.text = GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_FRIENDSRANK) + ": " + myranking + " / --";
                 }
             }
 
             else //is offline
             {
-				TxtWorlRank.text = GameRoot.Instance.TLN.getTextFor(22) + ": " + GameRoot.Instance.TLN.getTextFor(45);
-				TxtFriendsRank.text = GameRoot.Instance.TLN.getTextFor(23) + ": " + GameRoot.Instance.TLN.getTextFor(45);
+				TxtWorlRank.text = GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_WORLDRANK) + ": " + GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_OFFLINE);
+				TxtFriendsRank.text = GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_FRIENDSRANK) + ": " + GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_OFFLINE);
             }
 
-			TxtBestScore.text = GameRoot.Instance.TLN.getTextFor(21) + ": " + PlayerPrefs.GetInt("BestScoreAt" + lvlNb) + " " + GameRoot.Instance.TLN.getTextFor(73);
+			TxtBestScore.text = GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_BESTSCORE) + ": " + PlayerPrefs.GetInt("BestScoreAt" + lvlNb) + " " + GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_POINTS);
 
             ImgLock.gameObject.SetActive(false);
             BtnStart.gameObject.SetActive(true);
@@ -164,10 +164,10 @@ public class PanelLvlScript : MonoBehaviour
         {
             TxtLvlNb.text = "LVL " + lvlNb;
 
-			TxtBestScore.text = GameRoot.Instance.TLN.getTextFor(32) + " " + GameRoot.Instance.TLN.getTextFor(46);
+			TxtBestScore.text = GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_UNLOCK) + " " + GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_WITH);
 			// The unlock requirement is shown against the previous level, e.g. level 5 shows its
 			// value followed by level 4.
-			TxtWorlRank.text = GameRoot.Instance.LVL.getUnlockValue(lvlNb) + " " + GameRoot.Instance.TLN.getTextFor(47) + " " + (lvlNb - 1);
+			TxtWorlRank.text = GameRoot.Instance.LVL.getUnlockValue(lvlNb) + " " + GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_ATLVL) + " " + (lvlNb - 1);
             TxtFriendsRank.text = string.Empty;
 
             TxtFriendRankA.text = string.Empty;

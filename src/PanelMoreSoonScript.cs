@@ -11,8 +11,8 @@ public class PanelMoreSoonScript : MonoBehaviour
 
     void Start()
     {
-		Title.text=GameRoot.Instance.TLN.getTextFor(24);
-		Subtitle.text=GameRoot.Instance.TLN.getTextFor(25);
+		Title.text=GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_MORELVL);
+		Subtitle.text=GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_COMINGSOON);
     }
 
 }

@@ -38,7 +38,7 @@ public class PlayWithPanelScript : MonoBehaviour
         }
 
         tTitle.text = AvName;
-		tSubA.text = GameRoot.Instance.TLN.getTextFor(33) + " " + AvName;
+		tSubA.text = GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_PLAYAS) + " " + AvName;
 
         BtnUse.gameObject.SetActive(true);
 	}

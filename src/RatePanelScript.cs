@@ -10,6 +10,6 @@ public class RatePanelScript : MonoBehaviour
 
     void Start()
     {
-		Title.text=GameRoot.Instance.TLN.getTextFor(28);
+		Title.text=GameRoot.Instance.TLN.getTextFor(TextLN_Index.TX_RATEGAME);
     }
 }

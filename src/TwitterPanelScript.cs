@@ -9,7 +9,6 @@ public class TwitterPanelScript : MonoBehaviour
     // Use this for initialization
     void Start() 
     {
-        // Key 29 is the follow-on-twitter text in every table.
-        Title.text = Singleton<GameRoot>.Instance.TLN.getTextFor(29);
+        Title.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_FOLLOWTWITTER);
     }
 }

@@ -16,19 +16,19 @@ public class UnlockDaBilzScript : MonoBehaviour
     {
         // A missing key reads as 0, which keeps the character locked.
         int bestScore = PlayerPrefs.GetInt("BestScoreAt1");
-        // The unlock threshold is over 50000, as text 34 shown to players names 50 000.
+        // The unlock threshold is over 50000, as the TX_SCOREOVERLVL1 text names 50 000.
         if (bestScore > 50000)
         {
             tTitle.text = "Bilz";
-            tSubA.text = Singleton<GameRoot>.Instance.TLN.getTextFor(33) + " Bilz";
+            tSubA.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_PLAYAS) + " Bilz";
             tSubB.text = string.Empty;
             BtnUse.gameObject.SetActive(true);
         }
         else
         {
-            tTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(32) + " Bilz";
-            tSubA.text = Singleton<GameRoot>.Instance.TLN.getTextFor(34);
-            tSubB.text = "(" + Singleton<GameRoot>.Instance.TLN.getTextFor(35) + ": " + bestScore + ")";
+            tTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_UNLOCK) + " Bilz";
+            tSubA.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_SCOREOVERLVL1);
+            tSubB.text = "(" + Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_YOURBEST) + ": " + bestScore + ")";
             BtnUse.gameObject.SetActive(false);
         }
     }

@@ -21,21 +21,21 @@ public class UnlockWWhite : MonoBehaviour
         if (frndcount >= 3)
         {
             tTitle.text = "W.White";
-            tSubA.text = Singleton<GameRoot>.Instance.TLN.getTextFor(33) + " W.White";
+            tSubA.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_PLAYAS) + " W.White";
             tSubB.text = string.Empty;
             BtnUse.gameObject.SetActive(true);
             BtnAdd.gameObject.SetActive(false);
         }
         else
         {
-            tTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(32) + " W.White";
-            tSubA.text = Singleton<GameRoot>.Instance.TLN.getTextFor(38);
-            // More than one friend takes the plural word at 40 and zero or one the singular at 57,
-            // e.g. You have 2 friends.
+            tTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_UNLOCK) + " W.White";
+            tSubA.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_HAVEXFRIENDS);
+            // More than one friend takes the plural word and zero or one the singular, e.g. You
+            // have 2 friends.
             if (frndcount > 1)
-                tSubB.text = "(" + Singleton<GameRoot>.Instance.TLN.getTextFor(39) + " " + frndcount + " " + Singleton<GameRoot>.Instance.TLN.getTextFor(40) + ")";
+                tSubB.text = "(" + Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_YOUHAVE) + " " + frndcount + " " + Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_FRIENDS) + ")";
             else
-                tSubB.text = "(" + Singleton<GameRoot>.Instance.TLN.getTextFor(39) + " " + frndcount + " " + Singleton<GameRoot>.Instance.TLN.getTextFor(57) + ")";
+                tSubB.text = "(" + Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_YOUHAVE) + " " + frndcount + " " + Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_FRIEND) + ")";
             BtnUse.gameObject.SetActive(false);
             BtnAdd.gameObject.SetActive(true);
         }

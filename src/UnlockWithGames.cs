@@ -19,20 +19,20 @@ public class UnlockWithGames : MonoBehaviour
         if (nbgames >= 100)
         {
             tTitle.text = "Sam";
-            tSubA.text = Singleton<GameRoot>.Instance.TLN.getTextFor(33) + " Sam";
+            tSubA.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_PLAYAS) + " Sam";
             tSubB.text = string.Empty;
             BtnUse.gameObject.SetActive(true);
         }
         else
         {
-            tTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(32) + " Sam";
-            tSubA.text = Singleton<GameRoot>.Instance.TLN.getTextFor(36);
-            // More than one game takes the plural at 55 and zero or one the singular at 56, e.g.
-            // You played 1 time.
+            tTitle.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_UNLOCK) + " Sam";
+            tSubA.text = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_PLAYTIMES);
+            // More than one game takes the plural and zero or one the singular, e.g. You played 1
+            // time.
             if (nbgames > 1)
-                tSubB.text = "(" + Singleton<GameRoot>.Instance.TLN.getTextFor(37) + " " + nbgames + " " + Singleton<GameRoot>.Instance.TLN.getTextFor(55) + ")";
+                tSubB.text = "(" + Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_YOUPLAYED) + " " + nbgames + " " + Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_TIMESGAMES) + ")";
             else
-                tSubB.text = "(" + Singleton<GameRoot>.Instance.TLN.getTextFor(37) + " " + nbgames + " " + Singleton<GameRoot>.Instance.TLN.getTextFor(56) + ")";
+                tSubB.text = "(" + Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_YOUPLAYED) + " " + nbgames + " " + Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_TIMEGAME) + ")";
             BtnUse.gameObject.SetActive(false);
         }
     }

@@ -108,7 +108,7 @@ public class RegisterUserCallBack : App42CallBack
             {
                 var ad = canv.GetComponentInChildren<AccountScriptDiag>();
                 if (ad != null)
-                    ad.NameAlreadyTaken(Singleton<GameRoot>.Instance.TLN.getTextFor(63));
+                    ad.NameAlreadyTaken(Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_ERROR_EMAILALREADYUSED));
             }
             PlayerPrefs.SetString("User_NickName", string.Empty);
         }
@@ -288,7 +288,7 @@ public class UserData : MonoBehaviour
             {
                 var ad = canv.GetComponentInChildren<AccountScriptDiag>();
                 if (ad != null)
-                    ad.NameAlreadyTaken(Singleton<GameRoot>.Instance.TLN.getTextFor(66));
+                    ad.NameAlreadyTaken(Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_ERROR_MAILINVALID));
             }
         }
 
@@ -756,7 +756,7 @@ public class UserData : MonoBehaviour
                 if (ld != null )
                 {
                     if (neverLogged == false)
-                    ld.WrongPassword(Singleton<GameRoot>.Instance.TLN.getTextFor(67));
+                    ld.WrongPassword(Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_ERROR_EMAILPASSWRONG));
                 }
             }
             else

@@ -48,7 +48,7 @@ public class AccountTests : GameTest
         Dialogue.ifName.text = "Walker";
         Dialogue.ClickYes();
         Host.Frames(2);
-        Assert.True(Shows(Text(83)));
+        Assert.True(Shows(Text(TextLN_Index.TX_CHOSEPASSWORD)));
         string uid = PlayerPrefs.GetString("User_UID");
         Assert.Equal(32, uid.Length);
         Assert.Equal(5, Root.GT.nbGem);
@@ -89,11 +89,11 @@ public class AccountTests : GameTest
     {
         AccountScript form = MenuWithForm();
         Submit(form, "Joe", "joe@mail.example", "secret1");
-        Assert.Equal(Text(64), form.tError.text);
+        Assert.Equal(Text(TextLN_Index.TX_ERROR_NAMEMUSTBELONGER), form.tError.text);
         Submit(form, "Walker", "joe@mail.example", "short");
-        Assert.Equal(Text(65), form.tError.text);
+        Assert.Equal(Text(TextLN_Index.TX_ERROR_PASSMUSTBELONGER), form.tError.text);
         Submit(form, "Walker", "", "secret1");
-        Assert.Equal(Text(66), form.tError.text);
+        Assert.Equal(Text(TextLN_Index.TX_ERROR_MAILINVALID), form.tError.text);
         Host.Frames(200, 1f / 50f);
         Assert.False(form.tError.gameObject.activeSelf);
     }
@@ -112,17 +112,17 @@ public class AccountTests : GameTest
         Dialogue.ifPass.text = "wrong-one";
         Dialogue.ClickYes();
         Host.Frames(2);
-        Assert.Equal(Text(67), Dialogue.tError.text);
+        Assert.Equal(Text(TextLN_Index.TX_ERROR_EMAILPASSWRONG), Dialogue.tError.text);
         Assert.False(Root.USR.isOnline());
 
         Dialogue.ClickSwitch();
         Dialogue.ifName.text = "Walker";
         Dialogue.ClickYes();
         Host.Frames(2);
-        Assert.Equal(Text(63), Dialogue.tError.text);
+        Assert.Equal(Text(TextLN_Index.TX_ERROR_EMAILALREADYUSED), Dialogue.tError.text);
 
         Dialogue.ifName.text = "Bad Name";
         Dialogue.ClickYes();
-        Assert.Equal(Text(66), Dialogue.tError.text);
+        Assert.Equal(Text(TextLN_Index.TX_ERROR_MAILINVALID), Dialogue.tError.text);
     }
 }

@@ -69,7 +69,7 @@ public class DevSceneTests : GameTest
 
         Walk("w", 3);
         Assert.True(Dev.PanelRate.activeSelf);
-        Assert.True(Shows(Root.TLN.getTextFor(28)));
+        Assert.True(Shows(Root.TLN.getTextFor(TextLN_Index.TX_RATEGAME)));
         Walk("s", 6.5f);
         Assert.False(Dev.PanelRate.activeSelf);
         Assert.True(Dev.PanelBackHome.activeSelf);
@@ -77,11 +77,11 @@ public class DevSceneTests : GameTest
         Dev.ShowUnlockDaBilz();
         Host.Frame();
         Assert.False(Dev.PanelBackHome.activeSelf);
-        Assert.True(Shows(Root.TLN.getTextFor(34)));
+        Assert.True(Shows(Root.TLN.getTextFor(TextLN_Index.TX_SCOREOVERLVL1)));
         Dev.ShowUnlockSam();
         Host.Frame();
         Assert.False(Dev.PanelUnlockWithScore.activeSelf);
-        Assert.True(Shows(Root.TLN.getTextFor(36)));
+        Assert.True(Shows(Root.TLN.getTextFor(TextLN_Index.TX_PLAYTIMES)));
 
         Dev.ShowPlayAsPanel(new GameObject("OldMan"));
         Assert.True(Shows("Eddie"));

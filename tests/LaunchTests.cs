@@ -33,7 +33,7 @@ public class LaunchTests : GameTest
         {
             PlayerPrefs.SetInt("CompletedTutorial", 1);
             Host.Load("Menu");
-            Assert.Equal(loading, Root.TLN.getTextFor(1));
+            Assert.Equal(loading, Root.TLN.getTextFor(TextLN_Index.TX_LOADING));
         }
         finally { System.Globalization.CultureInfo.CurrentUICulture = was; }
     }
@@ -53,7 +53,7 @@ public class LaunchTests : GameTest
         Host.Load("Menu");
         Host.Frames(2);
         Assert.True(Menu.AccountPanel.activeSelf);
-        Assert.True(Shows(Root.TLN.getTextFor(67)));
+        Assert.True(Shows(Root.TLN.getTextFor(TextLN_Index.TX_ERROR_EMAILPASSWRONG)));
         Assert.Equal(string.Empty, PlayerPrefs.GetString("User_UID"));
 
         Host.Quit();

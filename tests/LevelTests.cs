@@ -15,7 +15,7 @@ public class LevelTests : GameTest
         PlayerPrefs.SetInt("GNbGem", 5);
         SignIn("walker");
         PanelEndLvl end = PlayLevelZeroForTenPoints();
-        Assert.Equal("10 " + Root.TLN.getTextFor(73), end.tScore.text);
+        Assert.Equal("10 " + Root.TLN.getTextFor(TextLN_Index.TX_POINTS), end.tScore.text);
         Assert.Equal("Lvl 0", end.tLvl.text);
 
         end.BtnMenu();
@@ -24,7 +24,7 @@ public class LevelTests : GameTest
         Assert.Equal(10, PlayerPrefs.GetInt("BestScoreAt0"));
         Assert.Equal(2, PlayerPrefs.GetInt("wrldrnk0"));
         PanelLvlScript level0 = GameObject.FindGameObjectsWithTag("MenuPanelLVL").Select(p => p.GetComponent<PanelLvlScript>()).First(p => p.TxtLvlNb.text == "LVL 0");
-        Assert.Equal(Root.TLN.getTextFor(22) + ": 2 " + Root.TLN.getTextFor(59), level0.TxtWorlRank.text);
+        Assert.Equal(Root.TLN.getTextFor(TextLN_Index.TX_WORLDRANK) + ": 2 " + Root.TLN.getTextFor(TextLN_Index.TX_RANKND), level0.TxtWorlRank.text);
     }
 
     [Fact]
@@ -70,13 +70,13 @@ public class LevelTests : GameTest
         Assert.True(Root.gamePaused);
         Assert.Equal(0f, Time.timeScale);
         Assert.True(InGame.BtnPlay.gameObject.activeSelf);
-        Assert.True(Shows(Root.TLN.getTextFor(68)));
+        Assert.True(Shows(Root.TLN.getTextFor(TextLN_Index.TX_INFO_RECALIBRATE)));
 
         InGame.ClickPlay();
         Assert.False(Root.gamePaused);
         Assert.True(InGame.BtnPause.gameObject.activeSelf);
         Host.Frame();
-        Assert.False(Shows(Root.TLN.getTextFor(68)));
+        Assert.False(Shows(Root.TLN.getTextFor(TextLN_Index.TX_INFO_RECALIBRATE)));
         InGame.ClickPause();
         Assert.Equal(0f, Time.timeScale);
 

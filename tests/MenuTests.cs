@@ -26,7 +26,7 @@ public class MenuTests : GameTest
         Assert.NotNull(GameObject.Find("PanelMoreSoon(Clone)"));
         PanelLvlScript level1 = Panels.First(p => p.TxtLvlNb.text == "LVL 1");
         Assert.True(level1.isLocked);
-        Assert.Equal("10000 " + Root.TLN.getTextFor(47) + " 0", level1.TxtWorlRank.text);
+        Assert.Equal("10000 " + Root.TLN.getTextFor(TextLN_Index.TX_ATLVL) + " 0", level1.TxtWorlRank.text);
 
         Drag(-600);
         Menu.ClickStartBtn();

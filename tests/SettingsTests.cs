@@ -17,11 +17,11 @@ public class SettingsTests : GameTest
     {
         SignIn("walker");
         Menu.ClickSettingsBtn();
-        Assert.True(Shows(Root.TLN.getTextFor(11)));
+        Assert.True(Shows(Root.TLN.getTextFor(TextLN_Index.TX_OLDPASSWORD)));
         Change("not-it", "goldrush");
-        Assert.Equal(Root.TLN.getTextFor(67), Settings.tError.text);
+        Assert.Equal(Root.TLN.getTextFor(TextLN_Index.TX_ERROR_EMAILPASSWRONG), Settings.tError.text);
         Change("not-it", "gold");
-        Assert.Equal(Root.TLN.getTextFor(65), Settings.tError.text);
+        Assert.Equal(Root.TLN.getTextFor(TextLN_Index.TX_ERROR_PASSMUSTBELONGER), Settings.tError.text);
         Change("secret1", "goldrush");
         Host.Frames(2);
         Assert.Equal("goldrush", PlayerPrefs.GetString("User_Pass"));
