@@ -222,7 +222,7 @@ public class GameRoot : Singleton<GameRoot>{
     /// </summary>
     public void WatchedAdForGem()
     {
-        GT.AddGemWithLimitAndSave(5);
+        GT.AddGemWithLimitAndSave(GC.GEMS_LIMIT);
     }
     public void OnApplicationQuit()
     {

@@ -95,8 +95,8 @@ public class GemTimer : MonoBehaviour {
 			GcurHour = 12;
 			GcurMin = 0;
 			GcurSec = 0;
-			GleftMin = 10;
-			GleftSec = 0;
+			GleftMin = GC.GEMS_GEN_MIN;
+			GleftSec = GC.GEMS_GEN_SEC;
 			// Dates here are placeholders. Only the gem count comes from prefs, and a missing key
 			// gives 0.
 			nbGem = PlayerPrefs.GetInt ("GNbGem");
@@ -215,23 +215,23 @@ public class GemTimer : MonoBehaviour {
 		TimeSpan ts2 = Cur - Last;
 		double diffSec = ts2.TotalSeconds;
 		// Uses a strict greater-than, so a gap of exactly 600 s does not add a gem in this loop.
-		while (nbGem < 5 && diffSec > 600) {
+		while (nbGem < GC.GEMS_LIMIT && diffSec > 600) {
 			nbGem++;
 			diffSec -= 600;
 		}
 
-		if (nbGem >= 5) {
+		if (nbGem >= GC.GEMS_LIMIT) {
 			GleftMin = 0; GleftSec = 0;
 		} else {
 			int diffMin = (int)(diffSec / 60);
 			diffSec -= diffMin * 60;
 			int diffSecInt = (Int32)diffSec;
-			while (diffMin > 10 && nbGem < 5) {
+			while (diffMin > GC.GEMS_GEN_MIN && nbGem < GC.GEMS_LIMIT) {
 				nbGem++;
-				diffMin -= 10;
+				diffMin -= GC.GEMS_GEN_MIN;
 			}
-			if (nbGem >= 5) {
-				GleftMin = 10; GleftSec = 0;
+			if (nbGem >= GC.GEMS_LIMIT) {
+				GleftMin = GC.GEMS_GEN_MIN; GleftSec = GC.GEMS_GEN_SEC;
 			} else {
 				GleftMin -= diffMin;
 				GleftSec -= diffSecInt;
@@ -245,7 +245,7 @@ public class GemTimer : MonoBehaviour {
 
 				if (GleftMin < 0) {
 					nbGem++;
-					GleftMin += 10;
+					GleftMin += GC.GEMS_GEN_MIN;
 				}
 			}
 		}
@@ -276,12 +276,12 @@ public class GemTimer : MonoBehaviour {
 			GleftMin--;
 		}
 		if (GleftMin < 0) {
-			if (nbGem < 5) {
+			if (nbGem < GC.GEMS_LIMIT) {
 				nbGem++;
 				PlayerPrefs.SetInt ("GNbGem", nbGem);
 			}
-			GleftMin = 10;
-			GleftSec = 0;
+			GleftMin = GC.GEMS_GEN_MIN;
+			GleftSec = GC.GEMS_GEN_SEC;
 		}
 	}
     #endregion
@@ -317,8 +317,8 @@ public class GemTimer : MonoBehaviour {
     public void AddGemWithLimitAndSave(int val)
     {
         nbGem += val;
-        if (nbGem > 5)
-            nbGem = 5;
+        if (nbGem > GC.GEMS_LIMIT)
+            nbGem = GC.GEMS_LIMIT;
         PlayerPrefs.SetInt("GNbGem", nbGem);
         updateLast(getNowTimeBasedOnServer());
         GameRoot.Instance.USR.SaveUserJSon(false);
@@ -335,9 +335,9 @@ public class GemTimer : MonoBehaviour {
     /// minutes.
     /// </summary>
     public void useOneGem() {
-		if (nbGem == 5) {
-			GleftMin = 10;
-			GleftSec = 0;
+		if (nbGem == GC.GEMS_LIMIT) {
+			GleftMin = GC.GEMS_GEN_MIN;
+			GleftSec = GC.GEMS_GEN_SEC;
 		}
 		nbGem--;
 		updateLast (getNowTimeBasedOnServer());

@@ -413,7 +413,7 @@ public class MenuScript : MonoBehaviour {
 			}
 			tNBGem.text = ""+Singleton<GameRoot>.Instance.GT.nbGem;
 			// At 5 or more gems no refill countdown is shown.
-			if(Singleton<GameRoot>.Instance.GT.nbGem>=5){
+			if(Singleton<GameRoot>.Instance.GT.nbGem>=GC.GEMS_LIMIT){
 				tNextGem.text = "" ;
 			}else{
 				tNextGem.text = "+1 ("+Singleton<GameRoot>.Instance.GT.GleftMin.ToString("00")+":"+Singleton<GameRoot>.Instance.GT.GleftSec.ToString("00")+")";

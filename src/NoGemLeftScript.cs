@@ -19,7 +19,7 @@ public class NoGemLeftScript : MonoBehaviour {
 		BtnCancel.GetComponentInChildren<Text>().text= Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_DONE);//"Cancel"
 		tbase_wait = Singleton<GameRoot>.Instance.TLN.getTextFor(TextLN_Index.TX_NOGEM_WAIT);//"Wait for the Canyon..."
 		// At 5 or more gems no countdown is appended.
-		if(Singleton<GameRoot>.Instance.GT.nbGem>=5){
+		if(Singleton<GameRoot>.Instance.GT.nbGem>=GC.GEMS_LIMIT){
 			tWait.text = tbase_wait+": ";
 		}else{
 			tWait.text = tbase_wait+" "+Singleton<GameRoot>.Instance.GT.GleftMin.ToString("00")+":"+Singleton<GameRoot>.Instance.GT.GleftSec.ToString("00");

@@ -509,10 +509,10 @@ public class UserData : MonoBehaviour
 
     string getJSONBLOCK_GEMLEFT()
     {
-        if (Singleton<GameRoot>.Instance.GT.Gready == true && Singleton<GameRoot>.Instance.GT.nbGem < 5 )
+        if (Singleton<GameRoot>.Instance.GT.Gready == true && Singleton<GameRoot>.Instance.GT.nbGem < GC.GEMS_LIMIT )
             return "\"leftgem\":\"" + jsonEscape(Singleton<GameRoot>.Instance.GT.getLeftTimeString()) + "\"";
 
-        return "\"leftgem\":\"" + 10 + ":00\"";
+        return "\"leftgem\":\"" + GC.GEMS_GEN_MIN + ":00\"";
     }
 
     string getJSONBLOCK_SCORES()
@@ -619,7 +619,7 @@ public class UserData : MonoBehaviour
 
 
         if (localgemleft == string.Empty)
-            localgemleft = string.Empty + 10 + ":00";
+            localgemleft = string.Empty + GC.GEMS_GEN_MIN + ":00";
 
         var localScores = N["Scores"].AsArray;
 
