@@ -210,8 +210,8 @@ public class GemTimer : MonoBehaviour {
 	/// 2 gems gives +3 gems, which makes 5, with 100 s left over.
 	/// </summary>
 	private void loadGvarsData() {
-		DateTime Last = new DateTime (Convert.ToInt32 (GlastYear), Convert.ToInt32 (GlastMonth), Convert.ToInt32 (GlastDay), Convert.ToInt32 (GlastHour), Convert.ToInt32 (GlastMin), Convert.ToInt32 (GlastSec));
-		DateTime Cur = new DateTime (Convert.ToInt32 (GcurYear), Convert.ToInt32 (GcurMonth), Convert.ToInt32 (GcurDay), Convert.ToInt32 (GcurHour), Convert.ToInt32 (GcurMin), Convert.ToInt32 (GcurSec));
+		DateTime Last = new DateTime (GlastYear, GlastMonth, GlastDay, GlastHour, GlastMin, GlastSec);
+		DateTime Cur = new DateTime (GcurYear, GcurMonth, GcurDay, GcurHour, GcurMin, GcurSec);
 		TimeSpan ts2 = Cur - Last;
 		double diffSec = ts2.TotalSeconds;
 		// Uses a strict greater-than, so a gap of exactly 600 s does not add a gem in this loop.
@@ -352,7 +352,7 @@ public class GemTimer : MonoBehaviour {
 	/// </summary>
 	public string getNowTimeBasedOnServer(){
 		if (Gready) {
-			DateTime tmp = new DateTime (Convert.ToInt32 (GcurYear), Convert.ToInt32 (GcurMonth), Convert.ToInt32 (GcurDay), Convert.ToInt32 (GcurHour), Convert.ToInt32 (GcurMin), Convert.ToInt32 (GcurSec));
+			DateTime tmp = new DateTime (GcurYear, GcurMonth, GcurDay, GcurHour, GcurMin, GcurSec);
             double tdif = Time.unscaledTime - DecTimeSinceBackInApp;
             tmp = tmp.AddSeconds(tdif);
 			return string.Empty + tmp.Year + ":" + tmp.Month + ":" + tmp.Day + ":" + tmp.Hour + ":" + tmp.Minute + ":" + tmp.Second;
@@ -361,7 +361,7 @@ public class GemTimer : MonoBehaviour {
 	}
 	public string getMDMS(){
 		if (Gready) {
-			DateTime tmp = new DateTime (Convert.ToInt32 (GcurYear), Convert.ToInt32 (GcurMonth), Convert.ToInt32 (GcurDay), Convert.ToInt32 (GcurHour), Convert.ToInt32 (GcurMin), Convert.ToInt32 (GcurSec));
+			DateTime tmp = new DateTime (GcurYear, GcurMonth, GcurDay, GcurHour, GcurMin, GcurSec);
             double tdif = Time.unscaledTime - DecTimeSinceBackInApp;
             tmp = tmp.AddSeconds(tdif);
             return string.Empty + tmp.Month.ToString("00") + tmp.Day.ToString("00") + tmp.Hour.ToString("00") + tmp.Minute.ToString("00") + tmp.Second.ToString("00");
@@ -370,7 +370,7 @@ public class GemTimer : MonoBehaviour {
 	}
 	public string getYMDHMS(){
 		if (Gready) {
-			DateTime tmp = new DateTime (Convert.ToInt32 (GcurYear), Convert.ToInt32 (GcurMonth), Convert.ToInt32 (GcurDay), Convert.ToInt32 (GcurHour), Convert.ToInt32 (GcurMin), Convert.ToInt32 (GcurSec));
+			DateTime tmp = new DateTime (GcurYear, GcurMonth, GcurDay, GcurHour, GcurMin, GcurSec);
             double tdif = Time.unscaledTime - DecTimeSinceBackInApp;
             tmp = tmp.AddSeconds(tdif);
             string Y2 = tmp.Year.ToString().Substring(2);

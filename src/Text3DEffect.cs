@@ -77,7 +77,7 @@ public class Text3DEffect : MonoBehaviour
 	
 	void AddShadow (float r, float g, float b, float a, float X, float Y, bool inheritAlpha)
 	{
-		Shadow fx = (Shadow)gameObject.AddComponent <Shadow>();
+		Shadow fx = gameObject.AddComponent <Shadow>();
 		// Callers pass channels on a 0 to 255 scale; alpha is passed as 0 to 1 and is not divided.
 		fx.effectColor = new Color (r / 255 , g / 255, b / 255, a);
 		fx.effectDistance = new Vector2 (X, Y);
@@ -85,14 +85,14 @@ public class Text3DEffect : MonoBehaviour
 	}
 	void AddBorder (float r, float g, float b, float a, float X, float Y, bool inheritAlpha)
 	{
-		Shadow fx = (Shadow)gameObject.AddComponent <Shadow>();
+		Shadow fx = gameObject.AddComponent <Shadow>();
 		fx.effectColor = new Color (r / 255 , g / 255, b / 255, a);
 		fx.effectDistance = new Vector2 (X, Y);
 		fx.useGraphicAlpha = inheritAlpha;
 	}
 	void AddOutline (float r, float g, float b, float a, float X, float Y, bool inheritAlpha)
 	{
-		Outline fx = (Outline)gameObject.AddComponent <Outline>();
+		Outline fx = gameObject.AddComponent <Outline>();
 		fx.effectColor = new Color (r / 255 , g / 255, b / 255, a);
 		fx.effectDistance = new Vector2 (X, Y);
 		fx.useGraphicAlpha = inheritAlpha;

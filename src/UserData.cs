@@ -161,8 +161,8 @@ public class UserData : MonoBehaviour
         IAPS = new List<IAPTicket>();
         FriendUIDS = new List<string>();
         loadedUserData = false;
-        userService = App42API.BuildUserService() as UserService;
-        storageService = App42API.BuildStorageService() as StorageService;
+        userService = App42API.BuildUserService();
+        storageService = App42API.BuildStorageService();
 
         JSonObjectID = null;
         lastgem = string.Empty;
@@ -801,7 +801,7 @@ public class UserData : MonoBehaviour
     //Friend managements:
     public void getFriendUIDWithEmail(string femail)
     {
-        UserService userService = App42API.BuildUserService() as UserService;
+        UserService userService = App42API.BuildUserService();
         userService.GetUserByEmailId(femail, new GetFriendUIDCallBack());
     }
 
