@@ -100,12 +100,10 @@ public class GyroCamera : MonoBehaviour
 			Last_Ang_Up = Input.mousePosition.x;
 		}
 		
-		Quaternion Q3 = new Quaternion();
 		// 57.29578 is 180/π; AngleAxis takes degrees, while the angles are radians.
-		Q3 = Quaternion.AngleAxis(57.29578f*Ang_Right, Vector3.right);
+		Quaternion Q3 = Quaternion.AngleAxis(57.29578f*Ang_Right, Vector3.right);
 
-		Quaternion Q4 = new Quaternion();
-		Q4 = Quaternion.AngleAxis(57.29578f*Ang_Up, Vector3.up);
+		Quaternion Q4 = Quaternion.AngleAxis(57.29578f*Ang_Up, Vector3.up);
 		
 		// The rotation is relative to the wagon, so the view follows the cart's turns.
 		Quaternion Q5 = Wagon.transform.rotation * Q3 * Q4;
@@ -192,10 +190,9 @@ public class GyroCamera : MonoBehaviour
 							
 							float distGress = Hit.distance-5f;
 							if(distGress<1) distGress = 1;
-							float scal = 1f/Hit.distance;
 							// Popup scale grows with distance: a hit 35 units away gives 0.08 +
 							// 30/3000 = 0.09. Distances of 6 or less give the minimum.
-							scal = 0.08f + distGress/3000;
+							float scal = 0.08f + distGress/3000;
 
 							hitInfo.transform.localScale = new Vector3(scal,scal,scal);
 							hitInfo.GetComponent<faceTheCamera>().cam = MainCamera;
@@ -220,8 +217,7 @@ public class GyroCamera : MonoBehaviour
 							
 							float distGress = Hit.distance-5f;
 							if(distGress<1) distGress = 1;
-							float scal = 1f/Hit.distance;
-							scal = 0.08f + distGress/3000;
+							float scal = 0.08f + distGress/3000;
 							
 							hitInfo.transform.localScale = new Vector3(scal,scal,scal);
 							hitInfo.GetComponent<faceTheCamera>().cam = MainCamera;

@@ -143,7 +143,7 @@ public class  GyroTutorial : MonoBehaviour
 			realTimeInSec -= Time.deltaTime;
 		if(realTimeInSec <= 0f && !loadingMenu)
 		{
-		GameObject Option = (GameObject) Instantiate(Resources.Load("PanelLvlEnd",typeof(GameObject)));
+			Instantiate(Resources.Load("PanelLvlEnd",typeof(GameObject)));
 			loadingMenu = true;
 
 			realTimeInSec = 0f;

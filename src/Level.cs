@@ -118,12 +118,6 @@ public class Level
 		FriendsRanksList.Add (  new LevelFriendRank(Singleton<GameRoot>.Instance.USR.getUserNickName(), PlayerPrefs.GetInt("BestScoreAt"+lvlNB), true)  );
 		FriendsRanksList.Sort(delegate(LevelFriendRank s1, LevelFriendRank s2) { return s2.score.CompareTo(s1.score); });
 		
-		int pos=0;
-		foreach (LevelFriendRank lvlrnk in FriendsRanksList)
-		{
-			pos++;
-		}
-
 		// Open level panels reload so they show the new ranking.
 		GameObject[] menuLvlPanels = GameObject.FindGameObjectsWithTag("MenuPanelLVL");
 		foreach(GameObject menuLvlPanel in menuLvlPanels)

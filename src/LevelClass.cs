@@ -393,9 +393,7 @@ public class LevelClass : MonoBehaviour {
 
     public void backToMenuWithScore(int score, string levelName)
     {
-        string gameName = levelName;
         string userName = Singleton<GameRoot>.Instance.USR.getUserUID();
-        double gameScore = (double)score;
         App42Log.SetDebug(true);
 
         if (Singleton<GameRoot>.Instance.USR.isOnline())
@@ -417,7 +415,7 @@ public class LevelClass : MonoBehaviour {
                                 lvl.updateMyScoreAfterLevelEnd(score);
                                 // The callback chains a world-rank request for this game name and
                                 // then saves the user data.
-                                scoreBoardService.SaveUserScore(gameName, userName, gameScore, new SaveScoreCallBack());
+                                scoreBoardService.SaveUserScore(levelName, userName, score, new SaveScoreCallBack());
                                 UpdateLevelsFriendsRankingLists();
                             }
                             break;

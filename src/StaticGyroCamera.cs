@@ -50,8 +50,7 @@ public class StaticGyroCamera : MonoBehaviour {
         // label at 0 afterwards.
         if (realTimeInSec<=0 && !loadingMenu)
         {
-            GameObject PanelEnd;
-            PanelEnd = Instantiate(Resources.Load("PanelLvlEnd", typeof(GameObject))) as GameObject;
+            Instantiate(Resources.Load("PanelLvlEnd", typeof(GameObject)));
 
             loadingMenu=true;
             realTimeInSec=0;

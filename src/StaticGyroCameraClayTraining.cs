@@ -60,8 +60,7 @@ public class StaticGyroCameraClayTraining : MonoBehaviour {
         // 0.
         if (realTimeInSec <= 0 && !loadingMenu)
         {
-            GameObject PanelEnd;
-            PanelEnd = Instantiate(Resources.Load("PanelLvlEnd", typeof(GameObject))) as GameObject;
+            Instantiate(Resources.Load("PanelLvlEnd", typeof(GameObject)));
 
             loadingMenu = true;
             realTimeInSec = 0;

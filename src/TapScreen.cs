@@ -22,8 +22,7 @@ public class TapScreen : MonoBehaviour {
 
     void Start () {
         Combo_Mult = 1;
-        GameObject txtComboGo;
-        txtComboGo = Instantiate(Resources.Load("txtCombo")) as GameObject;
+        GameObject txtComboGo = Instantiate(Resources.Load("txtCombo")) as GameObject;
         txtComboGo.transform.SetParent(GameObject.Find("Canvas").transform);
         txtComboGo.transform.localScale = Vector3.one;
         txtComboGo.transform.position = Vector3.zero;
@@ -113,8 +112,7 @@ public class TapScreen : MonoBehaviour {
 	public void FinishTimedLevelWithSecsLeft(int nbSec)
 	{
 		GameObject nGo = Instantiate(Resources.Load("hitInfo3d")) as GameObject;
-		float nscale = 1;
-		nscale = 0.064f;
+		float nscale = 0.064f;
 		nGo.transform.localScale = new Vector3(nscale,nscale,nscale);
         nGo.GetComponent<faceTheCamera>().cam = MainCamera;
         nGo.GetComponentInChildren<MultColor>().setText(500, nbSec);
@@ -159,7 +157,6 @@ public class TapScreen : MonoBehaviour {
 			Singleton<GameRoot>.Instance.SND.PlayFireOneShotSound();
 
             RaycastHit hit;
-            hit = new RaycastHit();
             // The ray starts at the sight, not the camera, and reaches 1000 units.
             bool SBoolHit = Physics.Raycast(Viseur.transform.position, Viseur.transform.forward, out hit, 1000);
             if (SBoolHit)
@@ -198,8 +195,7 @@ public class TapScreen : MonoBehaviour {
                     // RangeBlock on the grandparent is put down instead.
                     if (hit.transform.gameObject.transform.parent != null)
                     {
-                        TargetScript ts = null;
-                        ts = hit.transform.gameObject.transform.parent.GetComponent<TargetScript>();
+                        TargetScript ts = hit.transform.gameObject.transform.parent.GetComponent<TargetScript>();
                         if (ts != null)
                         {
                             ts.TargetHit(hit.transform.gameObject);
@@ -234,8 +230,7 @@ public class TapScreen : MonoBehaviour {
                     {
                         ndist = 1.0f;
                     }
-                    float nscale = 1 / hit.distance;
-                    nscale = 0.08f + ndist / 3000f;
+                    float nscale = 0.08f + ndist / 3000f;
                     nGo.transform.localScale = new Vector3(nscale, nscale, nscale);
                     nGo.GetComponent<faceTheCamera>().cam = MainCamera;
                     nGo.GetComponentInChildren<MultColor>().setText(scorepointstohit, Combo_Mult);
@@ -255,8 +250,7 @@ public class TapScreen : MonoBehaviour {
                 }
 				else if (hit.transform.gameObject.tag == "TargetCrossed")
 				{
-					TargetScript ts = null;
-					ts = hit.transform.gameObject.transform.parent.GetComponent<TargetScript>();
+					TargetScript ts = hit.transform.gameObject.transform.parent.GetComponent<TargetScript>();
 					if (ts != null)
 					{
 						ts.TargetHit(hit.transform.gameObject);
@@ -283,8 +277,7 @@ public class TapScreen : MonoBehaviour {
                     {
                         ndist = 1.0f;
                     }
-                    float nscale = 1 / hit.distance;
-                    nscale = 0.08f + ndist / 3000f;
+                    float nscale = 0.08f + ndist / 3000f;
                     nGo.transform.localScale = new Vector3(nscale, nscale, nscale);
                     nGo.GetComponent<faceTheCamera>().cam = MainCamera;
                     nGo.GetComponentInChildren<MultColor>().setTextNoMult(scorepointstohit);
@@ -305,8 +298,7 @@ public class TapScreen : MonoBehaviour {
                     {
                         ndist = 1.0f;
                     }
-                    float nscale = 1 / hit.distance;
-                    nscale = 0.08f + ndist / 3000f;
+                    float nscale = 0.08f + ndist / 3000f;
                     nGo.transform.localScale = new Vector3(nscale, nscale, nscale);
                     nGo.GetComponent<faceTheCamera>().cam = MainCamera;
                     nGo.GetComponentInChildren<MultColor>().setText(100, Combo_Mult);
@@ -338,8 +330,7 @@ public class TapScreen : MonoBehaviour {
                     {
                         ndist = 1.0f;
                     }
-                    float nscale = 1 / hit.distance;
-                    nscale = 0.08f + ndist / 3000f;
+                    float nscale = 0.08f + ndist / 3000f;
                     nGo.transform.localScale = new Vector3(nscale, nscale, nscale);
                     nGo.GetComponent<faceTheCamera>().cam = MainCamera;
                     if (B1.useComboMult)
@@ -375,8 +366,7 @@ public class TapScreen : MonoBehaviour {
                     {
                         ndist = 1.0f;
                     }
-                    float nscale = 1 / hit.distance;
-                    nscale = 0.08f + ndist / 3000f;
+                    float nscale = 0.08f + ndist / 3000f;
                     nGo.transform.localScale = new Vector3(nscale, nscale, nscale);
                     nGo.GetComponent<faceTheCamera>().cam = MainCamera;
                     if (B1.useComboMult)

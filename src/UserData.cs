@@ -52,7 +52,6 @@ public class GetObjectIDCallBack : App42CallBack
 
         App42Exception ex = (App42Exception)e;
         int appErrorCode = ex.GetAppErrorCode();
-        int httpErrorCode = ex.GetHttpErrorCode();
         if (appErrorCode == 2601)
         {
             Singleton<GameRoot>.Instance.USR.SaveUserJSon(true);
@@ -279,10 +278,9 @@ public class UserData : MonoBehaviour
         {
             userService.CreateUser(getDeviceIdWithDateForLastDigits(), p_pass, p_email, new RegisterUserCallBack());
         }
-        catch (App42Exception ex)
+        catch (App42Exception)
         {
             mustExitwithBadResult = true;
-            int appErrorCode = ex.GetAppErrorCode();
             var canv = GameObject.Find("Canvas");
             if (canv != null)
             {

@@ -131,7 +131,7 @@ public class WagonTypeScene : MonoBehaviour {
         // loadingMenu keeps repeated calls from spawning a second end-of-level panel.
         if (!loadingMenu)
         {
-            GameObject panel = Instantiate(Resources.Load("PanelLvlEnd", typeof(GameObject))) as GameObject;
+            Instantiate(Resources.Load("PanelLvlEnd", typeof(GameObject)));
             loadingMenu = true;
             Viseur.SetActive(false);
             GameObject.Find("Canvas").GetComponent<InGameMenu>().HideInterface();

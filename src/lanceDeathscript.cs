@@ -31,8 +31,7 @@ public class lanceDeathscript : MonoBehaviour {
     {
         if (gameCollider.name == "PlayerAvatar")
         {
-            Rigidbody rBody;
-            rBody= gameObject.GetComponent<Rigidbody>();
+            Rigidbody rBody = gameObject.GetComponent<Rigidbody>();
             if (rBody != null) {
                 // Only a spear moving faster than 0.2 on some axis hurts, so one lying still does
                 // nothing.
