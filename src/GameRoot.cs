@@ -63,10 +63,10 @@ public class GameRoot : Singleton<GameRoot>{
     private static float prev_time = 0;
     #region Check for Internet
     /// <summary>
-    /// Returns true when the request throws and false when it opens, so the result means "no
-    /// internet" and is stored straight into NoInternet.
+    /// Returns true when the request throws and false when it opens; the result is stored
+    /// straight into NoInternet.
     /// </summary>
-    public bool CheckForInternetConnection()
+    public bool NoInternetConnection()
 	{
 		try
 		{
@@ -114,7 +114,7 @@ public class GameRoot : Singleton<GameRoot>{
 		NoInternet = true;
 		// This is a blocking request on the main thread. It decides NoInternet before the other
 		// services start.
-		NoInternet = CheckForInternetConnection();
+		NoInternet = NoInternetConnection();
 		GameAnalyticsObject = Instantiate (Resources.Load ("GameAnalytics")) as GameObject;
 
         JoystickH = 0;

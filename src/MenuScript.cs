@@ -103,9 +103,8 @@ public class MenuScript : MonoBehaviour {
 	}
 	
 	public void ClickPlayOnline(){
-		// NoInternet is the inverse sense of the check result; login is only opened when the check
-		// says a connection exists.
-		Singleton<GameRoot>.Instance.NoInternet=Singleton<GameRoot>.Instance.CheckForInternetConnection();
+		// Login is only opened when a connection exists.
+		Singleton<GameRoot>.Instance.NoInternet=Singleton<GameRoot>.Instance.NoInternetConnection();
 		
 		if (!Singleton<GameRoot>.Instance.NoInternet){
 			SwitchToLogin();
@@ -304,7 +303,7 @@ public class MenuScript : MonoBehaviour {
 		// while offline.
 		if(timeCheckInternet<=0){
 			bool oldNoInternet=Singleton<GameRoot>.Instance.NoInternet;
-			Singleton<GameRoot>.Instance.NoInternet=Singleton<GameRoot>.Instance.CheckForInternetConnection();
+			Singleton<GameRoot>.Instance.NoInternet=Singleton<GameRoot>.Instance.NoInternetConnection();
 			if(!Singleton<GameRoot>.Instance.NoInternet){
 				timeCheckInternet=30.0f;
 			}else{
