@@ -34,20 +34,19 @@ public class Friend {
 	/// </summary>
 	public void AddScoreForLevel(int lvl, int score)
 	{
-		// True means an existing entry was found, not that a new one was made.
-		bool createdNew = false;
+		bool found = false;
 
 		foreach (FriendScore f in Scores)
 		{
 			if (f.lvl == lvl)
 			{
-				createdNew = true;
+				found = true;
 				f.score = score;
 				break;
 			}
 		}
 		// The level is appended only when no entry matched.
-		if (!createdNew)
+		if (!found)
 		{
 			FriendScore fs = new FriendScore (lvl, score);
 			Scores.Add(fs);

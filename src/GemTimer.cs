@@ -28,13 +28,13 @@ public class GemTimer : MonoBehaviour {
 	public int GleftSec;
 	private bool lastDataUpdated;
 	private bool curDataUpdated;
-	private float DecTimeSinceBackInApp;
+	private float serverTimeFetchedAt;
 	#region initializing
 	/// <summary>
 	/// getServerTime makes a blocking web request, and any network error thrown here is not caught.
 	/// </summary>
 	void Awake() {
-		DecTimeSinceBackInApp = 0.0f;
+		serverTimeFetchedAt = 0.0f;
 		Gready = false;
 		Ginitialized = false;
 		lastDataUpdated = false;
@@ -300,7 +300,7 @@ public class GemTimer : MonoBehaviour {
 				{
 					var httpStatusCode = ((HttpWebResponse)webResponse).StatusCode;
 					var response = reader.ReadToEnd();
-                    DecTimeSinceBackInApp = Time.unscaledTime;
+                    serverTimeFetchedAt = Time.unscaledTime;
 					if (httpStatusCode == HttpStatusCode.OK) {
 						setGvarsCur (response);
 					}
@@ -353,7 +353,7 @@ public class GemTimer : MonoBehaviour {
 	public string getNowTimeBasedOnServer(){
 		if (Gready) {
 			DateTime tmp = new DateTime (GcurYear, GcurMonth, GcurDay, GcurHour, GcurMin, GcurSec);
-            double tdif = Time.unscaledTime - DecTimeSinceBackInApp;
+            double tdif = Time.unscaledTime - serverTimeFetchedAt;
             tmp = tmp.AddSeconds(tdif);
 			return string.Empty + tmp.Year + ":" + tmp.Month + ":" + tmp.Day + ":" + tmp.Hour + ":" + tmp.Minute + ":" + tmp.Second;
 		}
@@ -362,7 +362,7 @@ public class GemTimer : MonoBehaviour {
 	public string getMDMS(){
 		if (Gready) {
 			DateTime tmp = new DateTime (GcurYear, GcurMonth, GcurDay, GcurHour, GcurMin, GcurSec);
-            double tdif = Time.unscaledTime - DecTimeSinceBackInApp;
+            double tdif = Time.unscaledTime - serverTimeFetchedAt;
             tmp = tmp.AddSeconds(tdif);
             return string.Empty + tmp.Month.ToString("00") + tmp.Day.ToString("00") + tmp.Hour.ToString("00") + tmp.Minute.ToString("00") + tmp.Second.ToString("00");
 		}
@@ -371,7 +371,7 @@ public class GemTimer : MonoBehaviour {
 	public string getYMDHMS(){
 		if (Gready) {
 			DateTime tmp = new DateTime (GcurYear, GcurMonth, GcurDay, GcurHour, GcurMin, GcurSec);
-            double tdif = Time.unscaledTime - DecTimeSinceBackInApp;
+            double tdif = Time.unscaledTime - serverTimeFetchedAt;
             tmp = tmp.AddSeconds(tdif);
             string Y2 = tmp.Year.ToString().Substring(2);
 			return Y2 + tmp.Month.ToString("00") + tmp.Day.ToString("00") + tmp.Hour.ToString("00") + tmp.Minute.ToString("00") + tmp.Second.ToString("00");

@@ -22,7 +22,7 @@ public class WorldRankCallBack : App42CallBack
             App42Log.Console("scoreId is : " + game.GetScoreList()[userCount].GetScoreId());
             // Only the first score is used because the ranking request asks for the top score;
             // GetRank is parsed as int and will throw if it is not numeric.
-            Singleton<GameRoot>.Instance.LVL.updateWorldRankScoreAndScoreIDForFor(game.GetName(), int.Parse(game.GetScoreList()[userCount].GetRank()), (int) game.GetScoreList()[userCount].GetValue(), game.GetScoreList()[userCount].GetScoreId());
+            Singleton<GameRoot>.Instance.LVL.updateWorldRankScoreAndScoreIDFor(game.GetName(), int.Parse(game.GetScoreList()[userCount].GetRank()), (int) game.GetScoreList()[userCount].GetValue(), game.GetScoreList()[userCount].GetScoreId());
             break; // only need the first one because asking for topscore.
         }
 
@@ -177,7 +177,7 @@ public class LevelClass : MonoBehaviour {
         }
     }
 
-    public void updateWorldRankScoreAndScoreIDForFor(string levelname, int worldrank, int score, string scoreID)
+    public void updateWorldRankScoreAndScoreIDFor(string levelname, int worldrank, int score, string scoreID)
     {
         // Names must be longer than "lvl" and start with it, so "lvl" alone or names like
         // "GoldRushShooter" update nothing. For example, "lvl12" matches the level whose lvlNB is

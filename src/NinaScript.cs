@@ -62,10 +62,10 @@ public class NinaScript : MonoBehaviour {
 			z=Random.Range(-50f,50f)-200;
 		}else{
 			//pick my old daddy
-			GameObject devHit = GameObject.Find("DamDev");
-			if(devHit != null){
-				x=devHit.transform.position.x;
-				z=devHit.transform.position.z;
+			GameObject dev = GameObject.Find("DamDev");
+			if(dev != null){
+				x=dev.transform.position.x;
+				z=dev.transform.position.z;
 			}
 		}
 		NavMeshHit hit;

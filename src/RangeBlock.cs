@@ -144,10 +144,10 @@ public class RangeBlock : MonoBehaviour
 
                     // When lowering finishes, the parent range is asked to decide whether to
                     // re-arm the next wave.
-                    RangeTargets A = gameObject.transform.parent.GetComponent<RangeTargets>();
-                    if(A != null)
+                    RangeTargets range = gameObject.transform.parent.GetComponent<RangeTargets>();
+                    if(range != null)
                     {
-                        A.CheckBlocsStatus();                    
+                        range.CheckBlocsStatus();                    
                     }
                 }
             }

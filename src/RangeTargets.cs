@@ -200,8 +200,8 @@ public class RangeTargets : MonoBehaviour
                 if (!ended)
                 {
                     //refresh all targets
-                    int tmpnt = Blocs.Length;
-                    int tmpnbB = 0;
+                    int blockCount = Blocs.Length;
+                    int blockIndex = 0;
 
                     bool notAllZero = false;
                     foreach (RangeBlock r in Blocs)
@@ -217,14 +217,14 @@ public class RangeTargets : MonoBehaviour
 
                         // Uses the earlier flag, so only the final block rerolls, and only when a type
                         // other than crossed is allowed: with crossed alone the wave stays crossed.
-                        while (randT == 0 && !notAllZero && tmpnbB == tmpnt - 1 && (CanHaveSimpleTarget || CanHaveSuperTarget))
+                        while (randT == 0 && !notAllZero && blockIndex == blockCount - 1 && (CanHaveSimpleTarget || CanHaveSuperTarget))
                         {
                             randT = RandTargetType();
                         }
 
                         r.AddTargetAndStandUp(randT);
 
-                        tmpnbB++;
+                        blockIndex++;
                     }
                 }
             }

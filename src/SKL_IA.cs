@@ -210,10 +210,10 @@ public class SKL_IA : MonoBehaviour
             {//if you can see the player and walk in you direction
                 bool canSeePlayer = false;
                 NavMeshPath nmp = new NavMeshPath();
-                bool test = NavMesh.CalculatePath(this.gameObject.transform.position, PlayerAv.transform.position, NavMesh.AllAreas, nmp);
+                bool pathFound = NavMesh.CalculatePath(this.gameObject.transform.position, PlayerAv.transform.position, NavMesh.AllAreas, nmp);
                 // An angle from Vector3.Angle is never 180 or more, so only the path check counts:
                 // direct or one turn.
-                if (test == true && (nmp.corners.Length < 3) && (Mathf.Abs(Vector3.Angle(this.gameObject.transform.forward, PlayerAv.transform.forward)) < 180))
+                if (pathFound == true && (nmp.corners.Length < 3) && (Mathf.Abs(Vector3.Angle(this.gameObject.transform.forward, PlayerAv.transform.forward)) < 180))
                 {
                     canSeePlayer = true;
                     spottedPlayer = true;

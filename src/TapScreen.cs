@@ -127,39 +127,39 @@ public class TapScreen : MonoBehaviour {
     void Update () {
         // Any touch at all skips the mouse and Fire1 path this frame, so a tap that Unity also
         // reports as a mouse click is not read twice.
-        bool cTouch = false;
-        bool cBool = false;
+        bool touched = false;
+        bool fire = false;
         foreach (Touch touch in Input.touches)
         {
-            cTouch = true;
+            touched = true;
             int fingerID = touch.fingerId;
             // Only a touch that began this frame and is not over UI fires. The loop stops at the
             // first one, so multitouch still gives one shot.
             if (!EventSystem.current.IsPointerOverGameObject(fingerID) && touch.phase==TouchPhase.Began)
             {
-                cBool = true;
+                fire = true;
                 break;
             }
         }
-        if (!cTouch)
+        if (!touched)
         {
             if (Input.GetMouseButtonDown(0) || Input.GetButtonDown ("Fire1"))
             {
                 if (!EventSystem.current.IsPointerOverGameObject())
                 {
-                    cBool = true;
+                    fire = true;
                 }
             }
         }
-        if (!Singleton<GameRoot>.Instance.gamePaused && cBool)
+        if (!Singleton<GameRoot>.Instance.gamePaused && fire)
         {
             Singleton<GameRoot>.Instance.FireStance = 0.5f;
 			Singleton<GameRoot>.Instance.SND.PlayFireOneShotSound();
 
             RaycastHit hit;
             // The ray starts at the sight, not the camera, and reaches 1000 units.
-            bool SBoolHit = Physics.Raycast(Viseur.transform.position, Viseur.transform.forward, out hit, 1000);
-            if (SBoolHit)
+            bool hitCaught = Physics.Raycast(Viseur.transform.position, Viseur.transform.forward, out hit, 1000);
+            if (hitCaught)
             {
                 Debug.Log("Hit " + hit.transform.gameObject.name + " [" + hit.transform.gameObject.tag + "]");
                 // Base points: 50 for TargetGold, 1000 for GoldNugget, and 10 for Target and every
@@ -311,17 +311,17 @@ public class TapScreen : MonoBehaviour {
                 }
                 else if (hit.transform.gameObject.GetComponent<Breakable>() != null)
                 {
-                    Breakable B1 = hit.transform.gameObject.GetComponent<Breakable>();
+                    Breakable breakable = hit.transform.gameObject.GetComponent<Breakable>();
                     int scorepointstohit2 = 0;
                     // Points depend on life before this hit: above 1 gives pointsPerHit, exactly 1
                     // gives pointsWhenBroken, and 0 or below gives nothing.
-                    if (B1.Life() > 1)
+                    if (breakable.Life() > 1)
                     {
-                        scorepointstohit2 = B1.pointsPerHit;
+                        scorepointstohit2 = breakable.pointsPerHit;
                     }
-                    else if (B1.Life() == 1)
+                    else if (breakable.Life() == 1)
                     {
-                        scorepointstohit2 = B1.pointsWhenBroken;
+                        scorepointstohit2 = breakable.pointsWhenBroken;
                     }
 
                     GameObject nGo = Instantiate(Resources.Load("hitInfo3d")) as GameObject;
@@ -333,7 +333,7 @@ public class TapScreen : MonoBehaviour {
                     float nscale = 0.08f + ndist / 3000f;
                     nGo.transform.localScale = new Vector3(nscale, nscale, nscale);
                     nGo.GetComponent<faceTheCamera>().cam = MainCamera;
-                    if (B1.useComboMult)
+                    if (breakable.useComboMult)
                     {
                         nGo.GetComponentInChildren<MultColor>().setText(scorepointstohit2, Combo_Mult);
                     }
@@ -345,20 +345,20 @@ public class TapScreen : MonoBehaviour {
                     // destroyed here.
                     nGo.transform.position = hit.point + MainCamera.transform.forward * -2f;
                     
-                    if (B1.useComboMult)
+                    if (breakable.useComboMult)
                     {
                         // The multiplier is applied after the pop-up, which receives the raw
                         // points and the multiplier separately.
                         scorepointstohit2 *= Combo_Mult;
                     }
-                    B1.Hit();
+                    breakable.Hit();
                     Singleton<GameRoot>.Instance.score += scorepointstohit2;
                     uiPoints.text = Singleton<GameRoot>.Instance.score.ToString();
                 }
                 else if (hit.transform.gameObject.GetComponent<sklBreakable>() != null)
                 {
-                    sklBreakable B1 = hit.transform.gameObject.GetComponent<sklBreakable>();
-                    int scorepointstohit2 = B1.pointsPerHit;
+                    sklBreakable part = hit.transform.gameObject.GetComponent<sklBreakable>();
+                    int scorepointstohit2 = part.pointsPerHit;
 
                     GameObject nGo = Instantiate(Resources.Load("hitInfo3d")) as GameObject;
                     float ndist = hit.distance - 5.0f;
@@ -369,7 +369,7 @@ public class TapScreen : MonoBehaviour {
                     float nscale = 0.08f + ndist / 3000f;
                     nGo.transform.localScale = new Vector3(nscale, nscale, nscale);
                     nGo.GetComponent<faceTheCamera>().cam = MainCamera;
-                    if (B1.useComboMult)
+                    if (part.useComboMult)
                     {
                         nGo.GetComponentInChildren<MultColor>().setText(scorepointstohit2, Combo_Mult);
                     }
@@ -379,16 +379,16 @@ public class TapScreen : MonoBehaviour {
                     }
                     nGo.transform.position = hit.point + MainCamera.transform.forward * -2f;
 
-                    if (B1.useComboMult)
+                    if (part.useComboMult)
                     {
                         scorepointstohit2 *= Combo_Mult;
                     }
                     // The combo grows after this hit's points are fixed, so the new value counts
                     // from the next hit.
-                    if (B1.increaseComboMult)
+                    if (part.increaseComboMult)
                         Combo_Mult++;
 
-                    B1.Hit();
+                    part.Hit();
                     Singleton<GameRoot>.Instance.score += scorepointstohit2;
                     uiPoints.text = Singleton<GameRoot>.Instance.score.ToString();
                 }

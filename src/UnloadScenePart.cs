@@ -21,9 +21,9 @@ public class UnloadScenePart : MonoBehaviour
             {
                 unloading = true;
                 // Finds by name, so the first active object with that name is destroyed.
-                GameObject ColisionObject = GameObject.Find(scenePartName);
-                if (ColisionObject != null)
-                    Destroy(ColisionObject);
+                GameObject scenePart = GameObject.Find(scenePartName);
+                if (scenePart != null)
+                    Destroy(scenePart);
             }
         }
     }

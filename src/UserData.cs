@@ -1023,19 +1023,19 @@ public class UserData : MonoBehaviour
 
 
         //add self id to friend collection + update end save friends json doc
-        bool amIacutallyFriend = false;
+        bool amIActuallyFriend = false;
         for (int j = 0; j < localFriends.Count; j++)
         {
             var tempFuid = (string)N["friends"][j];
             if (tempFuid == usr.userName)
             {
-                amIacutallyFriend = true;
+                amIActuallyFriend = true;
                 break;
             }
         }
 
 
-        if (amIacutallyFriend == false)
+        if (amIActuallyFriend == false)
         {
             UpdateFriendJSonDataWithSelfID(data, objectUID);
             //delete Friendinkeitemtoadd since it is handled now

@@ -14,8 +14,8 @@ public class WagonMiddleTrigger : MonoBehaviour {
         {
             if (gameCollider.name == "PA" || gameCollider.name == "PB")
             {
-                Vector3 newDir = new Vector3(gameCollider.transform.position.x, WagonTop.transform.position.y, gameCollider.transform.position.z);
-                WagonTop.transform.position = newDir;
+                Vector3 newPos = new Vector3(gameCollider.transform.position.x, WagonTop.transform.position.y, gameCollider.transform.position.z);
+                WagonTop.transform.position = newPos;
             }
         }
     }
