@@ -63,14 +63,13 @@ public class TargetUp : MonoBehaviour
         }
         else
         {
-            int cTargetId = 0;
             foreach (Transform child in transform.parent.transform)
             {
-                if (child.gameObject.tag == "Target" && cTargetId == 0)
+                if (child.gameObject.tag == "Target")
                 {
                     child.gameObject.SetActive(true);
+                    break;
                 }
-                if (child.gameObject.tag == "Target") cTargetId++;
             }
         }
     }
